@@ -72,7 +72,7 @@ public class Popup : EventManagerSingleTone<Popup>
     /// Closes only the most recent dialog, so nested dialogs close in reverse order of opening.
     /// With nothing open, it only clears checkGameobject.
     /// </summary>
-    public void ClosPopUP(bool bOK)
+    public void ClosPopUP(bool bOK = false)
     {
         if (stack.Count > 0)
         {
@@ -106,7 +106,7 @@ public class Popup : EventManagerSingleTone<Popup>
     /// Does nothing for an unknown objName. Each call pushes a new entry even if the same dialog is
     /// already open, so it must be closed once per open.
     /// </summary>
-    public void OpenPopUP(string objName, string text, Popup.CALLBACK callback, object caller, bool twoBtn = false)
+    public void OpenPopUP(string objName, string text = null, Popup.CALLBACK callback = null, object caller = null, bool twoBtn = false)
     {        
         checkGameobject = checkGameObject(objName);
 

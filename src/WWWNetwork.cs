@@ -6,8 +6,8 @@ using System.Collections.Generic;
 public class WWWNetwork : MonoSingleton<WWWNetwork> {
 	public int MsgCode;
 	public string Msg;
-	private string ServerURL = "https://billing.example/";
-	private string CouponServerURL="https://coupon.example/";
+	public string ServerURL = "https://billing.example/";
+	public string CouponServerURL="https://coupon.example/";
 
 	private string mPakageNm {
 		get { return "com.example.magicgirlglobal"; }

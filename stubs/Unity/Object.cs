@@ -1,0 +1,234 @@
+// Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Behaviour,
+// MonoBehaviour): objects, components, their messages called by name, activation, destruction and copying.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute {}
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute {}
+	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) {} }
+	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) {} }
+	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute {}
+	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) {} }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) {} }
+
+	public class Object
+	{
+		internal bool destroyed;
+		string mName = string.Empty;
+		public virtual string name { get { return mName; } set { mName = value; } }
+
+		public static implicit operator bool(Object obj) { return !isNull(obj); }
+		static bool isNull(Object obj) { return ReferenceEquals(obj, null) || obj.destroyed; }
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = isNull(a), bn = isNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public override bool Equals(object other) { return other is Object o ? this == o : other == null && isNull(this); }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+		public override string ToString() { return name; }
+		public int GetInstanceID() { return GetHashCode(); }
+
+		public static void Destroy(Object obj, float t = 0f) { Engine.destroyLater(obj); }
+		public static void DestroyImmediate(Object obj) { Engine.destroyNow(obj); }
+		public static void DontDestroyOnLoad(Object obj) {}
+
+		public static Object FindObjectOfType(Type type) { return Engine.findObjectsOfType(type).FirstOrDefault(); }
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object[] FindObjectsOfType(Type type) { return Engine.findObjectsOfType(type).ToArray(); }
+
+		public static Object Instantiate(Object original) { return Engine.instantiate(original, null); }
+		public static Object Instantiate(Object original, Transform parent) { return Engine.instantiate(original, parent); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object copy = Engine.instantiate(original, null);
+			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
+			if (go != null) go.transform.position = position;
+			return copy;
+		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.instantiate(original, null); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.instantiate(original, parent); }
+	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool mActiveSelf = true;
+		internal bool isAsset;
+		public string tag = "Untagged";
+		public int layer;
+		public Transform transform { get; private set; }
+
+		public GameObject() : this("New Game Object") {}
+		public GameObject(string name) : this(name, new Type[0]) {}
+		public GameObject(string name, params Type[] components)
+		{
+			this.name = name;
+			transform = new Transform();
+			transform.attach(this);
+			this.components.Add(transform);
+			Engine.register(this);
+			foreach (Type t in components) AddComponent(t);
+		}
+		internal GameObject(string name, bool asset) : this(name, new Type[0]) { isAsset = asset; if (asset) Engine.unregister(this); }
+
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return mActiveSelf; } }
+		public bool activeInHierarchy { get { return mActiveSelf && !destroyed && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+
+		public void SetActive(bool value)
+		{
+			if (mActiveSelf == value || destroyed) return;
+			List<Behaviour> before = Engine.activeBehaviours(this);
+			mActiveSelf = value;
+			Engine.activationChanged(this, before);
+		}
+		[Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state); }
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		public Component AddComponent(Type type)
+		{
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.attach(this);
+			components.Add(c);
+			Engine.componentAdded(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T); }
+		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type) { return getInChildren(false).FirstOrDefault(c => type.IsInstanceOfType(c)); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return getInChildren(includeInactive).OfType<T>().ToArray(); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
+			return default(T);
+		}
+		internal IEnumerable<Component> getInChildren(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy && !isAsset) yield break;
+			if (!includeInactive && !mActiveSelf) yield break;
+			foreach (Component c in components.ToArray()) if (!c.destroyed) yield return c;
+			foreach (Transform child in transform.children.ToArray())
+				foreach (Component c in child.gameObject.getInChildren(includeInactive)) yield return c;
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour mb && !c.destroyed && Engine.callMessage(mb, methodName, value, true)) received = true;
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogWarning("SendMessage " + methodName + " has no receiver on " + name);
+		}
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			foreach (Component c in getInChildren(false).ToArray())
+				if (c is MonoBehaviour mb) Engine.callMessage(mb, methodName, value, true);
+		}
+
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject go in Engine.allObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				if (name.Contains("/"))
+				{
+					string path = name.TrimStart('/');
+					int slash = path.IndexOf('/');
+					if (go.transform.parent == null && go.name == path.Substring(0, slash))
+					{
+						Transform t = go.transform.Find(path.Substring(slash + 1));
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					}
+				}
+				else if (go.name == name) return go;
+			}
+			return null;
+		}
+		public static GameObject FindGameObjectWithTag(string tag) { return Engine.allObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag); }
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.allObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray(); }
+	}
+
+	public class Component : Object
+	{
+		GameObject mGameObject;
+		internal void attach(GameObject go) { mGameObject = go; }
+		public GameObject gameObject { get { return mGameObject; } }
+		public Transform transform { get { return mGameObject.transform; } }
+		public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
+		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
+		public bool CompareTag(string t) { return mGameObject.tag == t; }
+
+		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
+		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
+		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
+		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
+		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
+		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { mGameObject.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { mGameObject.BroadcastMessage(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool mEnabled = true;
+		public bool enabled
+		{
+			get { return mEnabled; }
+			set
+			{
+				if (mEnabled == value) return;
+				bool wasActive = isActiveAndEnabled;
+				mEnabled = value;
+				Engine.enabledChanged(this, wasActive);
+			}
+		}
+		public bool isActiveAndEnabled { get { return mEnabled && !destroyed && gameObject != null && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started, enableCalled;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			return Engine.startCoroutine(this, (IEnumerator)Engine.findMethod(GetType(), methodName).Invoke(this, value == null ? null : new[] { value }));
+		}
+		public void StopCoroutine(Coroutine routine) { Engine.stopCoroutine(routine); }
+		public void StopCoroutine(IEnumerator routine) { Engine.stopCoroutine(this, routine); }
+		public void StopAllCoroutines() { Engine.stopCoroutines(this); }
+		public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Engine.cancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return Engine.isInvoking(this, methodName); }
+		public static void print(object message) { Debug.Log(message); }
+	}
+}

@@ -1,0 +1,86 @@
+// The base of every test: one collection, run one at a time, with the engine, the game's static
+// state, the stand-ins and PlayerPrefs (a temporary file) reset before each test.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+[CollectionDefinition("game", DisableParallelization = true)]
+public class GameCollection {}
+
+[Collection("game")]
+public abstract class GameTest : IDisposable
+{
+	static Dictionary<FieldInfo, object> initialStatics;
+	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+
+	protected GameTest()
+	{
+		Engine.Reset();
+		if (initialStatics == null)
+			initialStatics = gameStatics().ToDictionary(f => f, f => f.GetValue(null));
+		foreach (KeyValuePair<FieldInfo, object> pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+		Day7ADLib.Instance = new Day7ADLib();
+		Day7OfferwallAds.Instance = new Day7OfferwallAds();
+		GoogleMobileAds.Api.RewardBasedVideoAd.Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
+		ScreenshotManager.savedImages.Clear();
+		ScreenshotManager.failure = null;
+		UnityEngine.Application.openedUrls.Clear();
+		UnityEngine.Debug.lines.Clear();
+		UnityEngine.Debug.quiet = true;
+		PlayerPrefs.path = prefsFile;
+		Localization.language = "TW";
+		Localization.Reload();
+	}
+
+	static IEnumerable<FieldInfo> gameStatics()
+	{
+		return typeof(Main).Assembly.GetTypes()
+			.Where(t => t.Namespace == null && !t.IsGenericTypeDefinition)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsInitOnly && !f.IsLiteral);
+	}
+
+	public virtual void Dispose()
+	{
+		Engine.Reset();
+		if (File.Exists(prefsFile)) File.Delete(prefsFile);
+	}
+
+	/// <summary>Runs n frames of a thirtieth of a second.</summary>
+	protected static void frames(int n = 1) { for (int i = 0; i < n; i++) Engine.Step(1f / 30f); }
+	/// <summary>Runs frames until the game time has moved on by seconds.</summary>
+	protected static void run(float seconds) { Engine.run(seconds); }
+
+	/// <summary>A child object of parent (made when it is not there), with the components given.</summary>
+	protected static GameObject child(GameObject parent, string path, params Type[] components)
+	{
+		GameObject cur = parent;
+		foreach (string part in path.Split('/'))
+		{
+			Transform t = cur.transform.Find(part);
+			cur = t != null ? t.gameObject : MainScene.child(cur, part);
+		}
+		foreach (Type type in components) if (cur.GetComponent(type) == null) cur.AddComponent(type);
+		return cur;
+	}
+
+	/// <summary>A button under parent whose ClickEventReceiver passes clicks on to receiver, as NGUI's buttons do.</summary>
+	protected static GameObject button(GameObject parent, string path, GameObject receiver)
+	{
+		GameObject b = child(parent, path, typeof(BoxCollider2D));
+		ClickEventReceiver r = b.GetComponent<ClickEventReceiver>() ?? b.AddComponent<ClickEventReceiver>();
+		r.Reciver = receiver;
+		return b;
+	}
+
+	/// <summary>Clicks a button: NGUI sends OnClick to the clicked object.</summary>
+	protected static void click(GameObject button) { button.SendMessage("OnClick"); }
+
+	protected static string prefString(string key) { return PlayerPrefs.GetString(key); }
+}
