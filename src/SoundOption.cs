@@ -17,6 +17,7 @@ public class SoundOption : MonoSingleton<SoundOption>
 		float bgmValue = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsFloat(MonoSingleton<PlayerPrefsManager>.Instance.BGM_VOLUME);
 		float effValue = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsFloat(MonoSingleton<PlayerPrefsManager>.Instance.EFFECT_VOLUME);
 		AudioController.SetCategoryVolume ("Bgm", bgmValue);
+		bindEffectVolume(effValue);
 	}
 	//진입 끝
 

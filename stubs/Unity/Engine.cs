@@ -16,7 +16,7 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-		static bool inFrame;
+		static bool inFrame, inEndOfFrame;
 
 		class InvokeEntry { public MonoBehaviour owner; public string method; public float next; public float rate; }
 
@@ -56,7 +56,8 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears the engine's time, input, scenes and coroutines.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in roots.ToArray()) destroyNow(go);
+			// Again while teardown made new objects (a singleton looked up in OnDisable), so none outlives the reset.
+			while (roots.Count > 0) foreach (GameObject go in roots.ToArray()) destroyNow(go);
 			roots.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear();
 			Time.reset(); Input.reset(); GUI.endFrame();
 			SceneManagement.SceneManager.reset();
@@ -329,7 +330,7 @@ namespace UnityEngine
 				co.frame = Time.frameCount;
 				if (cur is WaitForSeconds w) co.until = Time.time + w.seconds;
 				if (cur is WaitForSecondsRealtime wr) co.until = Time.realtimeSinceStartup + wr.seconds;
-				co.endOfFrameOk = inFrame;
+				co.endOfFrameOk = inFrame && !inEndOfFrame;
 				return;
 			}
 		}
@@ -348,6 +349,12 @@ namespace UnityEngine
 		}
 
 		static void runCoroutines(bool endOfFrame)
+		{
+			inEndOfFrame = endOfFrame;
+			try { runCoroutinePasses(endOfFrame); } finally { inEndOfFrame = false; }
+		}
+
+		static void runCoroutinePasses(bool endOfFrame)
 		{
 			for (int pass = 0; pass < 20; pass++)
 			{

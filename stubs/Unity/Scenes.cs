@@ -53,7 +53,7 @@ namespace UnityEngine.SceneManagement
 			pending.Clear();
 			foreach (Action a in now) a();
 		}
-		internal static void reset() { pending.Clear(); loaded.Clear(); }
+		internal static void reset() { pending.Clear(); loaded.Clear(); sceneBuilder = null; }
 	}
 }
 

@@ -177,11 +177,13 @@ namespace UnityEngine
 	public class Font : Object {}
 	public class Material : Object {}
 
-	/// <summary>An asset bundle holding named assets (the asset-loading scene, or a test, fills it with add).</summary>
+	/// <summary>An asset bundle holding named assets (the asset-loading scene, or a test, fills it with add).
+	/// As in Unity, an asset may be listed under its path ("sound/bgm_a.mp3") while its object keeps its own name ("bgm_a").</summary>
 	public class AssetBundle : Object
 	{
 		readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		public void add(Object asset) { assets[asset.name] = asset; }
+		public void add(Object asset) { add(asset.name, asset); }
+		public void add(string assetName, Object asset) { assets[assetName] = asset; }
 		public Object LoadAsset(string name, Type type) { return assets.TryGetValue(name, out Object o) && type.IsInstanceOfType(o) ? o : null; }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public bool Contains(string name) { return assets.ContainsKey(name); }
