@@ -609,13 +609,12 @@ public class Prologue_Event : EventManagerSingleTone<Prologue_Event>
 				
 		while(true)
 		{
-			// Lerp factor grows 5 per second, so a move takes about 0.2 s. It ends only when both
-			// x and y reach the target from below; a target that lies left of or below the start
-			// never satisfies the check.
+			// Lerp factor grows 5 per second, so a move takes about 0.2 s. It ends when both x and
+			// y reach the target, from either side.
 			fff += Time.deltaTime * 5;
 			
-			if(tempObj.transform.localPosition.x >= moveVec.x && 
-			   tempObj.transform.localPosition.y >= moveVec.y)
+			if(Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x) && 
+			   Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
 			{
 				fff = 0;
 				

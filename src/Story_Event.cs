@@ -1062,13 +1062,10 @@ public class Story_Event : EventManagerSingleTone<Story_Event>
         while (true)
         {
             fff += Time.deltaTime * 5f;
-            // It only stops once both x and y are at or past the target, so it relies on the
-            // target not lying left of or below the start. Lerp clamps t at 1 and then holds
-            // there; if the target never satisfies the test, the loop and the click lock never
-            // end.
-            if (tempObj.transform.localPosition.x >= moveVec.x)
+            // It stops once x and y have reached the target, from either side; Lerp clamps t at 1.
+            if (Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x))
             {
-                if (tempObj.transform.localPosition.y >= moveVec.y)
+                if (Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
                 {
                     fff = 0f;
                     Main.mBtnClickOff = false;
