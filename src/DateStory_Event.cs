@@ -827,10 +827,9 @@ public class DateStory_Event : EventManagerSingleTone<DateStory_Event> {
 		while (true) {
 			time += Time.deltaTime * 5f;
 			
-			// Arrival is tested as x and y both at or past the target, so a move toward smaller x
-			// or y ends on the first frame.
-			if(tempObj.transform.localPosition.x >= moveVec.x) {
-				if(tempObj.transform.localPosition.y >= moveVec.y) {
+			// Arrival is tested as x and y both at the target, reached from either side.
+			if(Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x)) {
+				if(Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y)) {
 					time = 0f;
 					
 					Main.mBtnClickOff = false;
