@@ -737,10 +737,9 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		while (true)
 		{
 			fff += Time.deltaTime * 5f;
-			// Stops only when both x and y reach the target from below. fff passes 1 after about
-			// 0.2 s, and Lerp clamps there, so the loop then ends on the next frame. A target left
-			// of or below the start stops at once without moving.
-			if (tempObj.transform.localPosition.x >= moveVec.x && tempObj.transform.localPosition.y >= moveVec.y)
+			// Stops when both x and y reach the target, from either side. fff passes 1 after about
+			// 0.2 s, and Lerp clamps there, so the loop then ends on the next frame.
+			if (Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x) && Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
 			{
 				break;
 			}

@@ -636,10 +636,8 @@ public class MagicTest_Event : EventManager
         while (true)
         {
             f += Time.deltaTime * 5f;
-            // Stops only once both x and y reach or pass the target. For example, a move from
-            // (160,-55) to (-160,-55) meets this test on the first frame and does not move. Lerp
-            // clamps f at 1, so a target that can't satisfy the test loops forever.
-            if (tempObj.transform.localPosition.x >= moveVec.x && tempObj.transform.localPosition.y >= moveVec.y)
+            // Stops once both x and y reach the target, from either side; Lerp clamps f at 1.
+            if (Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x) && Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
             {
                 f = 0f;
                 Main.mBtnClickOff = false;
