@@ -37,7 +37,6 @@ public class AudioObject {
 	}
 
 	public bool IsPlaying() { return playing; }
-	public bool IsPaused() { return playing && paused; }
 	public void Pause() { paused = true; }
 	public void Unpause() { paused = false; }
 	public void Stop() { AudioController.Instance.mPlaying.Remove(this); playing = false; }
@@ -151,9 +150,5 @@ public class AudioController : MonoBehaviour {
 
 	public static AudioObject GetCurrentMusic() {
 		return Instance.mMusic;
-	}
-
-	public static List<AudioObject> GetPlayingAudioObjects() {
-		return new List<AudioObject>(Instance.mPlaying);
 	}
 }

@@ -44,7 +44,6 @@ public class JSONObject {
 	}
 
 	public int Count { get { return list.Count; } }
-	public bool IsNull { get { return type == Type.NULL; } }
 
 	// The element at index; null when out of range.
 	public JSONObject this[int index] {
@@ -59,9 +58,5 @@ public class JSONObject {
 	public JSONObject GetField(string name) {
 		int i = type == Type.OBJECT ? keys.IndexOf(name) : -1;
 		return i >= 0 ? list[i] : null;
-	}
-
-	public bool HasField(string name) {
-		return GetField(name) != null;
 	}
 }

@@ -30,11 +30,6 @@ public abstract class UITweener : MonoBehaviour {
 		}
 	}
 
-	public float tweenFactor {
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	// The first frame after (re)starting only waits; the delay counts from then.
 	protected void Update() {
 		float delta = Time.deltaTime;
@@ -84,10 +79,6 @@ public abstract class UITweener : MonoBehaviour {
 
 	public void PlayForward() {
 		Play(true);
-	}
-
-	public void PlayReverse() {
-		Play(false);
 	}
 
 	public void Play(bool forward) {

@@ -244,7 +244,6 @@ namespace UnityEngine
 			dst.tag = src.tag; dst.layer = src.layer; dst.mActiveSelf = src.mActiveSelf;
 			dst.transform.localPosition = src.transform.localPosition;
 			dst.transform.localScale = src.transform.localScale;
-			dst.transform.localRotation = src.transform.localRotation;
 			map[src] = dst; map[src.transform] = dst.transform;
 			foreach (Component c in src.components)
 			{
@@ -329,7 +328,6 @@ namespace UnityEngine
 				co.waitFor = cur;
 				co.frame = Time.frameCount;
 				if (cur is WaitForSeconds w) co.until = Time.time + w.seconds;
-				if (cur is WaitForSecondsRealtime wr) co.until = Time.realtimeSinceStartup + wr.seconds;
 				co.endOfFrameOk = inFrame && !inEndOfFrame;
 				return;
 			}
@@ -341,7 +339,6 @@ namespace UnityEngine
 			if (w is WaitForEndOfFrame) return endOfFrame && (co.endOfFrameOk || co.frame < Time.frameCount);
 			if (endOfFrame) return false;
 			if (w is WaitForSeconds) return Time.time >= co.until - 0.00001f;
-			if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= co.until - 0.00001f;
 			if (w is Coroutine other) return other.done;
 			if (w is AsyncOperation op) return op.isDone;
 			if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
@@ -371,11 +368,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void stopCoroutine(Coroutine co) { if (co != null) co.finish(); }
-		internal static void stopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner && c.stack.Contains(routine)).ToList()) co.finish();
-		}
 		internal static void stopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines.Where(c => ReferenceEquals(c.owner, owner)).ToList()) co.finish();
@@ -390,7 +382,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
 		}
-		internal static bool isInvoking(MonoBehaviour owner, string method) { return invokes.Any(e => ReferenceEquals(e.owner, owner) && e.method == method); }
 
 		static void runInvokes()
 		{
@@ -412,16 +403,10 @@ namespace UnityEngine
 	public class YieldInstruction {}
 	public class CustomYieldInstruction : YieldInstruction { public virtual bool keepWaiting { get { return false; } } }
 	public sealed class WaitForEndOfFrame : YieldInstruction {}
-	public sealed class WaitForFixedUpdate : YieldInstruction {}
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -439,8 +424,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class Time
@@ -450,9 +433,7 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; private set; }
 		internal static void advance(float dt)
 		{

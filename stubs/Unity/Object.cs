@@ -9,12 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute {}
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute {}
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) {} }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) {} }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute {}
-	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) {} }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) {} }
 
 	public class Object
 	{
@@ -34,31 +29,20 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && isNull(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.destroyLater(obj); }
 		public static void DestroyImmediate(Object obj) { Engine.destroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) {}
 
 		public static Object FindObjectOfType(Type type) { return Engine.findObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return Engine.findObjectsOfType(type).ToArray(); }
 
 		public static Object Instantiate(Object original) { return Engine.instantiate(original, null); }
 		public static Object Instantiate(Object original, Transform parent) { return Engine.instantiate(original, parent); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Engine.instantiate(original, null);
-			GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-			if (go != null) go.transform.position = position;
-			return copy;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.instantiate(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.instantiate(original, parent); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public class GameObject : Object
 	{
@@ -110,10 +94,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return getInChildren(false).FirstOrDefault(c => type.IsInstanceOfType(c)); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return getInChildren(includeInactive).OfType<T>().ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T GetComponentInParent<T>()
@@ -167,7 +149,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { return Engine.allObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.allObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray(); }
 	}
 
@@ -183,10 +164,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
 		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
@@ -214,21 +193,13 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started, enableCalled;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName, object value = null)
-		{
-			return Engine.startCoroutine(this, (IEnumerator)Engine.findMethod(GetType(), methodName).Invoke(this, value == null ? null : new[] { value }));
-		}
-		public void StopCoroutine(Coroutine routine) { Engine.stopCoroutine(routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.stopCoroutine(this, routine); }
 		public void StopAllCoroutines() { Engine.stopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Engine.cancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.isInvoking(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 }

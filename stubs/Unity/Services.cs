@@ -27,12 +27,9 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { write("Error: ", message); }
 		public static void Log(object message, Object context) { write("", message); }
 		public static void LogFormat(string format, params object[] args) { write("", string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { write("Warning: ", string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { write("Error: ", string.Format(format, args)); }
 	}
 
 	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
-	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -41,11 +38,6 @@ namespace UnityEngine
 		public static bool quitRequested { get; private set; }
 		public static int targetFrameRate = -1;
 		public static bool runInBackground;
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static string persistentDataPath { get { return Path.GetTempPath(); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string version { get { return "1.0"; } }
 
 		/// <summary>The system language, from the current culture.</summary>
 		public static SystemLanguage systemLanguage
@@ -77,7 +69,7 @@ namespace UnityEngine
 		internal static void reset() { openedUrls.Clear(); quitRequested = false; }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 	public static class QualitySettings { public static int vSyncCount; }
 
 	public static class Screen
@@ -93,21 +85,16 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		static readonly HashSet<int> buttonUp = new HashSet<int>();
-		static readonly HashSet<int> buttonDown = new HashSet<int>();
 		public static Vector3 mousePosition;
 
 		/// <summary>The host presses a key for the next frame.</summary>
 		public static void pressKey(KeyCode key) { down.Add(key); }
 		/// <summary>The host clicks a mouse button at a screen position for the next frame.</summary>
-		public static void clickMouse(int button, Vector3 position) { mousePosition = position; buttonDown.Add(button); buttonUp.Add(button); }
+		public static void clickMouse(int button, Vector3 position) { mousePosition = position; buttonUp.Add(button); }
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetMouseButtonUp(int button) { return buttonUp.Contains(button); }
-		public static bool GetMouseButtonDown(int button) { return buttonDown.Contains(button); }
-		public static bool GetMouseButton(int button) { return buttonDown.Contains(button); }
-		internal static void endFrame() { down.Clear(); buttonUp.Clear(); buttonDown.Clear(); }
+		internal static void endFrame() { down.Clear(); buttonUp.Clear(); }
 		internal static void reset() { endFrame(); mousePosition = Vector3.zero; }
 	}
 
@@ -141,7 +128,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { return get(key, "s") ?? defaultValue; }
 		public static bool HasKey(string key) { return data.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (data.Remove(key)) Save(); }
-		public static void DeleteAll() { data.Clear(); Save(); }
 		public static void Save()
 		{
 			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
@@ -153,7 +139,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 		public TextAsset(string text) { this.text = text; }
 	}
 	public class Texture : Object { public int width, height; }
@@ -165,7 +150,6 @@ namespace UnityEngine
 		/// <summary>There is no screen to read: the texture stays blank.</summary>
 		public void ReadPixels(Rect source, int destX, int destY) {}
 		public void Apply() {}
-		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
 	public class Sprite : Object
 	{
@@ -174,8 +158,6 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
 	}
 	public class AudioClip : Object { public float length; }
-	public class Font : Object {}
-	public class Material : Object {}
 
 	/// <summary>An asset bundle holding named assets (the asset-loading scene, or a test, fills it with add).
 	/// As in Unity, an asset may be listed under its path ("sound/bgm_a.mp3") while its object keeps its own name ("bgm_a").</summary>
@@ -188,7 +170,6 @@ namespace UnityEngine
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public bool Contains(string name) { return assets.ContainsKey(name); }
 		public string[] GetAllAssetNames() { return assets.Keys.ToArray(); }
-		public void Unload(bool unloadAllLoadedObjects) {}
 	}
 
 	/// <summary>
@@ -269,8 +250,6 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
 		public void Play(string stateName) { parameters["state"] = stateName; }
 	}
 
@@ -287,11 +266,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider : Behaviour {}
-	public class BoxCollider : Collider { public Vector3 size, center; }
 	public class Collider2D : Behaviour {}
 	public class BoxCollider2D : Collider2D { public Vector2 size, offset; }
-	public class Renderer : Component { public bool enabled = true; }
 	public class GUIText : Behaviour { public string text = string.Empty; }
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -311,13 +287,11 @@ namespace UnityEngine
 		/// <summary>What Label drew in this frame.</summary>
 		public static readonly List<string> labels = new List<string>();
 		public static GUISkin skin = new GUISkin();
-		public static Matrix4x4 matrix;
 		public static void clickButton(string text) { clicked.Add(text); }
 		public static bool Button(Rect position, string text) { return clicked.Contains(text); }
 		public static void Label(Rect position, string text) { labels.Add(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
 		internal static void endFrame() { clicked.Clear(); labels.Clear(); }
 	}
-	public struct Matrix4x4 {}
 	public static class GUIUtility { public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) {} }
 }

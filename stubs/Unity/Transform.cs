@@ -1,5 +1,5 @@
 // Stand-in for Unity's Transform: the hierarchy (parent, children, Find by path) and local/world
-// position and scale (rotation is kept but not applied to positions).
+// position and scale.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,7 +11,6 @@ namespace UnityEngine
 		Transform mParent;
 		public Vector3 localPosition = Vector3.zero;
 		public Vector3 localScale = Vector3.one;
-		public Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent
 		{
@@ -39,13 +38,9 @@ namespace UnityEngine
 			mParent = null;
 		}
 
-		public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public void SetAsLastSibling() { if (mParent != null) { mParent.children.Remove(this); mParent.children.Add(this); } }
-		public int GetSiblingIndex() { return mParent == null ? 0 : mParent.children.IndexOf(this); }
-		public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.mParent) if (t == other) return true; return false; }
 
 		public Transform Find(string path)
 		{
@@ -60,7 +55,6 @@ namespace UnityEngine
 			}
 			return cur;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 
 		public Vector3 lossyScale { get { return mParent == null ? localScale : Vector3.Scale(mParent.lossyScale, localScale); } }
 		public Vector3 position
@@ -73,12 +67,5 @@ namespace UnityEngine
 				localPosition = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 			}
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-		public void Translate(Vector3 translation) { localPosition += translation; }
-		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
 	}
-
-	public class RectTransform : Transform {}
 }
