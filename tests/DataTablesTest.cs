@@ -38,7 +38,7 @@ public class DataTablesTest : GameTest
 			new object[] { ep[1].background, ep[1].bgm, ep[1].face_0, ep[1].chrPos, ep[1].ani, ep[1].tag_type, ep[1].line_param_0, ep[1].skill_no, ep[1].end });
 		Assert.Equal(new[] { 5, 2 }, new[] { ep[2].ani, ep[2].chrPos });
 		DialogTable choice = ep[3];
-		Assert.Equal(new object[] { "It has no name on it.", "Then sit next to me.", 0, 0, 5, 0, 3 },
+		Assert.Equal(new object[] { "It has no name on it.", "Then sit next to me.", 0, 0, 5, 2, 3 },
 			new object[] { choice.line_1, choice.line_2, choice.tag_type, choice.line_param_0, choice.favorPoint_0, choice.favorPoint_1, choice.favorPoint_2 });
 		Assert.Equal(new[] { "b1_3", "b1_4" }, new[] { ep[4].face_1, ep[4].face_2 });
 		Assert.Equal("date_illust_00", dialog(() => paser.getDataXMLTable("date", 0))[3].illust);

@@ -170,7 +170,7 @@ public class HomeTest : GameTest
 		run(1.5f);
 		home(8);
 		run(1.5f);
-		Assert.Single(SceneManager.loaded.Where(s => s == "scene_charm"));
+		Assert.Single(SceneManager.loaded, s => s == "scene_charm");
 		Assert.True(main.popup.package.activeSelf);
 
 		home(3);

@@ -175,7 +175,7 @@ public class StoryTest : GameTest
 		// The choice row; the mirror (its button forwards to the story) costs 10000 hearts.
 		next();
 		Assert.True(on(story.gObjSelectGroup) && !on(story.gObjTalkBox));
-		Assert.Equal("Then sit next to me.", text(story.gObjSelectGroup, "item_3/txt"));
+		Assert.Equal("It has no name on it.", text(story.gObjSelectGroup, "item_2/txt"));
 		mirror.openMagicMirrorBtn();
 		Assert.True(on(story.gObjMirrorBox, "magic_mirror/price"));
 		Assert.Equal("10000", text(story.gObjMirrorBox, "magic_mirror/price/Label"));
@@ -196,12 +196,12 @@ public class StoryTest : GameTest
 		click(story.gObjMirrorBox.transform.Find("magic_mirror").gameObject);
 		Assert.Equal("p2_1_btn_talk_hint", story.gObjSelectGroup.transform.Find("item_1").GetComponent<UISprite>().spriteName);
 
-		click(story.gObjSelectGroup.transform.Find("item_3").gameObject);
-		Assert.Equal("3_3_0_3", prefString(prefs.STORY_CHOICE + "_1"));
-		Assert.Equal("Then sit next to me.", story.uiLabelTalk.text);
+		click(story.gObjSelectGroup.transform.Find("item_2").gameObject);
+		Assert.Equal("3_2_0_2", prefString(prefs.STORY_CHOICE + "_1"));
+		Assert.Equal("It has no name on it.", story.uiLabelTalk.text);
 		Assert.True(on(story.gObjTalkBox) && !on(story.gObjSelectGroup) && !on(story.gObjMirrorBox));
 		next();
-		Assert.Equal("Heh. Fine by me.", story.uiLabelTalk.text);
+		Assert.Equal("Hmph. Suit yourself.", story.uiLabelTalk.text);
 
 		// Taro asks for the dress: the magic box prompt; the box opens its popup, the used item goes on.
 		next();
@@ -245,7 +245,7 @@ public class StoryTest : GameTest
 		// The end: choices cleared, charm added, one card, the next episode, the card popup, home.
 		next();
 		Assert.Equal("", prefString(prefs.STORY_CHOICE + "_1"));
-		Assert.Equal(3, prefs.getPrefsInt(prefs.CHARM_SCORE + "_0"));
+		Assert.Equal(2, prefs.getPrefsInt(prefs.CHARM_SCORE + "_0"));
 		Assert.Equal(1, Enumerable.Range(1, 6).Sum(i => prefs.getPrefsInt(prefs.MAGIC_CARD + "_" + i)));
 		Assert.Equal(2, prefs.getPrefsInt(prefs.EPISODE_NO));
 		Assert.True(on(card));
@@ -256,10 +256,10 @@ public class StoryTest : GameTest
 
 		// A saved choice resumes after its row, with that choice's line and face.
 		prefs.setPrefsInt(prefs.EPISODE_NO, 1);
-		prefs.setPrefsString(prefs.STORY_CHOICE + "_1", "3_2_0_2");
+		prefs.setPrefsString(prefs.STORY_CHOICE + "_1", "3_3_0_3");
 		go(Main.SCENELIST.scene_story);
-		Assert.Equal("Hmph. Suit yourself.", story.uiLabelTalk.text);
-		Assert.Equal("b1_3", story.gObjMens[0].transform.Find("face").GetComponent<UISprite>().spriteName);
+		Assert.Equal("Heh. Fine by me.", story.uiLabelTalk.text);
+		Assert.Equal("b1_4", story.gObjMens[0].transform.Find("face").GetComponent<UISprite>().spriteName);
 		Assert.Equal("bg_classroom", bg());
 	}
 
