@@ -45,6 +45,7 @@ public static class Program
 				lastPrint = now;
 			}
 		}
+		Engine.quit();
 		if (firstTime == null) Console.WriteLine("no server time");
 		return 0;
 	}

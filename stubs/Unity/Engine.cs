@@ -53,6 +53,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours()) if (mb.isActiveAndEnabled) callMessage(mb, "OnApplicationPause", paused, false);
 		}
 
+		/// <summary>Sends OnApplicationQuit to every active behaviour, as the engine does when the app ends.</summary>
+		public static void quit()
+		{
+			foreach (MonoBehaviour mb in behaviours()) if (mb.isActiveAndEnabled) callMessage(mb, "OnApplicationQuit", null, false);
+		}
+
 		/// <summary>Destroys every object and clears the engine's time, input, scenes and coroutines.</summary>
 		public static void Reset()
 		{
