@@ -341,10 +341,10 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		{
 			if (this.mEpisodeNo >= 19)
 			{
-				// ENDING_MEN below 0 means no ending man is chosen yet. The ending panel is opened
+				// ENDING_MEN below 0, or never saved, means no ending man is chosen yet. The ending panel is opened
 				// instead of the ending scene.
 				int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.ENDING_MEN);
-				if (prefsInt < 0)
+				if (prefsInt < 0 || !MonoSingleton<PlayerPrefsManager>.Instance.hasPrefsKey(MonoSingleton<PlayerPrefsManager>.Instance.ENDING_MEN))
 				{
 					base.StartCoroutine(this.onOffPanel(1));
 				}

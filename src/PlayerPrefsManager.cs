@@ -282,6 +282,11 @@ public class PlayerPrefsManager : MonoSingleton<PlayerPrefsManager> {
 		}
 	}
 		
+	public bool hasPrefsKey(string name)
+	{
+		return PlayerPrefs.HasKey(name);
+	}
+		
 	// -------------------------------------------------------------------------------	
 	
 	private object getPrefs(string key)

@@ -255,11 +255,13 @@ public class HomeTest : GameTest
 		Assert.Equal("Summer Hair", label(h.tabItems[0], "name").text);
 		Assert.Equal("character_hair_2", sprite(at(h, "item_0/item")));
 
-		prefs.setPrefsInt(prefs.ENDING_MEN, -1);
+		// a fresh save at the ending: the choice panel opens and the game stays home
 		h = home(19);
+		Main.SCENELIST before = main.mCur_scene;
 		click(at(h, "Story"));
 		run(1f);
 		Assert.True(h.gObjEndingPanel.activeSelf);
+		Assert.Equal(before, main.mCur_scene);
 		Assert.False(h.gObjContentsPanel.activeSelf);
 		prefs.setPrefsInt(prefs.ENDING_MEN, 2);
 		Assert.Equal(Main.SCENELIST.scene_ending, go("Story"));
