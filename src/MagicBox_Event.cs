@@ -256,7 +256,10 @@ public class MagicBox_Event : EventManagerSingleTone<MagicBox_Event> {
 		
 		// The cost table is indexed by the next level: from level 0 the price is entry 1.
 		int upgradeCostGold = int.Parse(MonoSingleton<Strings>.Instance.MAGIC_ITEM_UPGRADE_GOLD[magicItemLevel + 1]);
-		// This check uses the table price even when the panel shows 0 for the package.
+		// The package owner pays 0, the price the panel shows.
+		if(MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(MonoSingleton<PlayerPrefsManager>.Instance.SPECIAL_PACKAGE_KEY)){
+			upgradeCostGold = 0;
+		}
 		if(MonoSingleton<PlayerPrefsManager>.Instance.getPrefsGold() < upgradeCostGold){
 			string message = Localization.Get("HEART_LACK_MESSAGE");
 			tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", message, new Popup.CALLBACK(MonoSingleton<Main>.Instance.goldFailOpenOfferwall) );

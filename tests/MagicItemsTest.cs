@@ -174,10 +174,14 @@ public class MagicItemsTest : GameTest
 		Assert.Equal(1, Day7OfferwallAds.Instance.offerwallShown);
 		Assert.Equal((2500, 1, 2), (ppm.getPrefsGold(), cards2, clothesLevel));
 
+		// The package owner pays what the panel shows, 0, though the table price is more than the hearts.
 		// The last card plays its end first; the level rises when the clip calls endDie.
-		ppm.setPrefsGold(500);
+		ppm.setPrefsBoolean(ppm.SPECIAL_PACKAGE_KEY, true);
+		click(btn("card_2"));
+		run(0.3f);
+		Assert.Equal("0", part<UILabel>(box.changeInfo, "nextClothes/price/txt").text);
 		click(btn("nextClothes"));
-		Assert.Equal((0, 0, 2), (ppm.getPrefsGold(), cards2, clothesLevel));
+		Assert.Equal((2500, 0, 2), (ppm.getPrefsGold(), cards2, clothesLevel));
 		Assert.True(box.uiCards[1].GetComponent<Animator>().GetBool("Die"));
 		Assert.True(popup.magicBox.activeSelf);
 		box.uiCards[1].GetComponent<CardAni>().endDie();
