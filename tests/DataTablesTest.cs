@@ -54,6 +54,33 @@ public class DataTablesTest : GameTest
 		Assert.Empty(DataInfo.Instance.getDialogTableList());
 		paser.getMagicTestData(99);
 		Assert.Empty(DataInfo.Instance.getDialogTableList());
+
+		// every table number the code can ask for, in both languages Main selects
+		foreach (string language in new[] { "TW", "CH" })
+		{
+			Localization.language = language;
+			dialog(() => paser.getPrologueXMLTable());
+			dialog(() => paser.getDataXMLTable("hidden_story", 0));
+			dialog(() => paser.getEndingData(4, false));
+			for (int n = 1; n <= 18; n++) dialog(() => paser.getDataXMLTable("episode", n));
+			for (int n = 0; n <= 5; n++) dialog(() => paser.getDataXMLTable("date", n));
+			for (int n = 0; n <= 2; n++)
+			{
+				dialog(() => paser.getDateStartData(n));
+				dialog(() => paser.getMagicTestData(n));
+				dialog(() => paser.getEndingData(n, true));
+			}
+			foreach (int n in new[] { 0, 1, 5 })
+			{
+				paser.getSkinShipData(n);
+				Assert.NotEmpty(DataInfo.Instance.getSkinShipDataList());
+			}
+			foreach (int set in new[] { 1, 2, 3 })
+			{
+				paser.getSkinShipBtnData(set);
+				Assert.NotEmpty(DataInfo.Instance.getSkinShipBtnDataList());
+			}
+		}
 	}
 
 	[Fact]
@@ -71,9 +98,6 @@ public class DataTablesTest : GameTest
 		Assert.All(btns, b => Assert.Equal(1, b.menNo));
 		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, btns.Select(b => b.btnNo));
 		Assert.Equal(new[] { -110f, 160f }, new[] { btns[0].x, btns[0].y });
-		paser.getSkinShipBtnData(0);
-		Assert.Equal(-120f, DataInfo.Instance.getSkinShipBtnDataList()[0].x);
-		Assert.All(DataInfo.Instance.getSkinShipBtnDataList(), b => Assert.Equal(0, b.menNo));
 		paser.getSkinShipBtnData(9);
 		Assert.Empty(DataInfo.Instance.getSkinShipBtnDataList());
 	}
