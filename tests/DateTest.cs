@@ -83,7 +83,7 @@ public class DateTest : GameTest
 		m.items = Enumerable.Range(0, 6).Select(i => {
 			GameObject place = child(s, "place" + i);
 			TweenScale pulse = child(place, "img", typeof(TweenScale)).GetComponent<TweenScale>();
-			pulse.style = UITweener.Style.PingPong;
+			pulse.duration = 60f;
 			pulse.enabled = false;
 			child(place, "img/special").SetActive(false);
 			child(place, "lock");

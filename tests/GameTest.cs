@@ -29,7 +29,6 @@ public abstract class GameTest : IDisposable
 		Day7OfferwallAds.Instance = new Day7OfferwallAds();
 		GoogleMobileAds.Api.RewardBasedVideoAd.Instance = new GoogleMobileAds.Api.RewardBasedVideoAd();
 		ScreenshotManager.savedImages.Clear();
-		ScreenshotManager.failure = null;
 		UnityEngine.Application.openedUrls.Clear();
 		UnityEngine.Debug.lines.Clear();
 		UnityEngine.Debug.quiet = true;

@@ -4,15 +4,13 @@ using UnityEngine;
 
 public class AudioSubItem {
 	public AudioClip Clip;
-	public float Volume = 1f;
 }
 
 public class AudioItem {
-	public enum LoopMode { DoNotLoop, LoopSubitem, LoopSequence }
+	public enum LoopMode { DoNotLoop, LoopSubitem }
 
 	public string Name;
 	public LoopMode Loop = LoopMode.DoNotLoop;
-	public float Volume = 1f;
 	public AudioSubItem[] subItems;
 	public AudioCategory category;
 }
@@ -30,11 +28,6 @@ public class AudioObject {
 	public AudioItem audioItem;
 	public AudioSubItem subItem;
 	internal bool playing = true, paused;
-	internal float played;
-
-	public float volume {
-		get { return (subItem != null ? subItem.Volume : 1f) * audioItem.Volume * category.Volume * AudioController.Instance.Volume; }
-	}
 
 	public bool IsPlaying() { return playing; }
 	public void Pause() { paused = true; }
@@ -45,7 +38,6 @@ public class AudioObject {
 // Lives on an object of its own, made on first use (or the one the scene holds), so that resetting the engine starts afresh.
 public class AudioController : MonoBehaviour {
 	public AudioCategory[] AudioCategories = { new AudioCategory { Name = "Bgm" }, new AudioCategory { Name = "Effect" } };
-	public float Volume = 1f;
 	internal readonly List<AudioObject> mPlaying = new List<AudioObject>();
 	AudioObject mMusic;
 	static AudioController mInstance;
@@ -55,15 +47,6 @@ public class AudioController : MonoBehaviour {
 			if (mInstance == null) mInstance = (AudioController)FindObjectOfType(typeof(AudioController));
 			if (mInstance == null) mInstance = new GameObject("AudioController").AddComponent<AudioController>();
 			return mInstance;
-		}
-	}
-
-	// A sound that does not loop ends when its clip's length has played.
-	void Update() {
-		foreach (AudioObject o in mPlaying.ToArray()) {
-			if (o.paused || o.audioItem.Loop != AudioItem.LoopMode.DoNotLoop || o.subItem == null || o.subItem.Clip == null) continue;
-			o.played += Time.deltaTime;
-			if (o.subItem.Clip.length > 0f && o.played >= o.subItem.Clip.length) o.Stop();
 		}
 	}
 

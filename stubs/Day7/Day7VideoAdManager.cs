@@ -6,15 +6,11 @@ using System.Collections;
 public class Day7VideoAdManager : Singleton<Day7VideoAdManager> {
 	public event Action Day7VideoAdFinished;
 
-	// Setting of the stand-in: whether shown videos are reported finished.
-	public bool finishVideos = true;
 	public int shownVideos;
 
 	public void ShowVideoAd() {
 		shownVideos++;
-		if (finishVideos) {
-			StartCoroutine(finishNextFrame());
-		}
+		StartCoroutine(finishNextFrame());
 	}
 
 	IEnumerator finishNextFrame() {
@@ -22,7 +18,7 @@ public class Day7VideoAdManager : Singleton<Day7VideoAdManager> {
 		reportVideoFinished();
 	}
 
-	// Reports a video watched to the end (also for tests with finishVideos off).
+	// Reports a video watched to the end.
 	public void reportVideoFinished() {
 		if (Day7VideoAdFinished != null) {
 			Day7VideoAdFinished();

@@ -10,10 +10,8 @@ public static class GameServerProgram {
 		for (int i = 0; i < args.Length; i++) {
 			if (args[i] == "--coupon" && i + 1 < args.Length) {
 				coupons.Add(args[++i]);
-			} else if (args[i] == "--port" && i + 1 < args.Length) {
-				port = int.Parse(args[++i]);
 			} else if (!int.TryParse(args[i], out port)) {
-				Console.Error.WriteLine("usage: GameServer [port | --port N] [--coupon CODE]...");
+				Console.Error.WriteLine("usage: GameServer [port] [--coupon CODE]...");
 				return 2;
 			}
 		}

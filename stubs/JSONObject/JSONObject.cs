@@ -43,8 +43,6 @@ public class JSONObject {
 		}
 	}
 
-	public int Count { get { return list.Count; } }
-
 	// The element at index; null when out of range.
 	public JSONObject this[int index] {
 		get { return index >= 0 && index < list.Count ? list[index] : null; }

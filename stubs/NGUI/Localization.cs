@@ -1,6 +1,5 @@
 // Stand-in for NGUI's Localization: reads the CSV text asset Resources/Localization ("KEY,TW,CH" then one "key,text,text" line per key).
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 public static class Localization {
@@ -59,31 +58,13 @@ public static class Localization {
 		return true;
 	}
 
-	// CSV rows: fields split by commas; a double-quoted field may hold commas, line breaks and "" for a quote.
+	// CSV rows: one a line, fields split by commas.
 	static List<List<string>> readCSV(string text) {
 		List<List<string>> rows = new List<List<string>>();
-		List<string> row = new List<string>();
-		StringBuilder field = new StringBuilder();
-		bool quoted = false, any = false;
-		for (int i = 0; i < text.Length; i++) {
-			char c = text[i];
-			if (quoted) {
-				if (c != '"') field.Append(c);
-				else if (i + 1 < text.Length && text[i + 1] == '"') { field.Append('"'); i++; }
-				else quoted = false;
-			} else if (c == '"') {
-				quoted = any = true;
-			} else if (c == ',') {
-				row.Add(field.ToString()); field.Length = 0; any = true;
-			} else if (c == '\n' || c == '\r') {
-				if (c == '\r' && i + 1 < text.Length && text[i + 1] == '\n') i++;
-				if (any || field.Length > 0) { row.Add(field.ToString()); rows.Add(row); }
-				row = new List<string>(); field.Length = 0; any = false;
-			} else {
-				field.Append(c);
-			}
+		foreach (string line in text.Split('\n')) {
+			string l = line.TrimEnd('\r');
+			if (l.Length > 0) rows.Add(new List<string>(l.Split(',')));
 		}
-		if (any || field.Length > 0) { row.Add(field.ToString()); rows.Add(row); }
 		return rows;
 	}
 }

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
-
 	// The tween whose onFinished delegates are running.
 	public static UITweener current;
 
-	public Style style = Style.Once;
 	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -37,20 +34,8 @@ public abstract class UITweener : MonoBehaviour {
 		if (mWait > 0f) { mWait -= delta; if (mWait > 0f) return; delta = -mWait; mWait = 0f; }
 
 		mFactor += duration == 0f ? 1f : amountPerDelta * delta;
-		if (style == Style.Loop) {
-			if (mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
-		} else if (style == Style.PingPong) {
-			if (mFactor > 1f) {
-				mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
-			} else if (mFactor < 0f) {
-				mFactor = -mFactor;
-				mFactor -= (float)System.Math.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-		}
 
-		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f)) {
+		if (duration == 0f || mFactor > 1f || mFactor < 0f) {
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
@@ -108,7 +93,6 @@ public abstract class UITweener : MonoBehaviour {
 		comp.duration = duration;
 		comp.delay = delay;
 		comp.mAmountPerDelta = duration > 0f ? Mathf.Abs(1f / duration) : 1000f;
-		comp.style = Style.Once;
 		comp.onFinished.Clear();
 		comp.enabled = true;
 		return comp;

@@ -24,11 +24,6 @@ public class UIToggle : MonoBehaviour {
 	bool mIsActive;
 	bool mStarted;
 
-	public bool value {
-		get { return mStarted ? mIsActive : startsActive; }
-		set { Set(value, true); }
-	}
-
 	void Start() {
 		if (!mStarted) { mStarted = true; mIsActive = startsActive; }
 	}

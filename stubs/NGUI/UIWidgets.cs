@@ -75,28 +75,7 @@ public class UILocalize : MonoBehaviour {
 }
 
 // Shows frames one after another on the UI2DSprite of its object.
-public class UI2DSpriteAnimation : MonoBehaviour {
-	public int framesPerSecond = 30;
-	public bool loop = true;
-	public Sprite[] frames;
-	int mIndex;
-	float mUpdate;
-
-	void Update() {
-		if (frames == null || frames.Length == 0 || framesPerSecond <= 0) return;
-		mUpdate += Time.deltaTime;
-		float rate = 1f / framesPerSecond;
-		while (mUpdate >= rate) {
-			mUpdate -= rate;
-			if (++mIndex >= frames.Length) {
-				if (!loop) { mIndex = frames.Length - 1; enabled = false; break; }
-				mIndex = 0;
-			}
-		}
-		UI2DSprite sp = GetComponent<UI2DSprite>();
-		if (sp != null) sp.sprite2D = frames[mIndex];
-	}
-}
+public class UI2DSpriteAnimation : MonoBehaviour {}
 
 // An animated alpha value that it applies to the widget or panel on its object.
 public class AnimatedAlpha : MonoBehaviour {

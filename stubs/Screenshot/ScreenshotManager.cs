@@ -16,14 +16,8 @@ public static class ScreenshotManager {
 	public static event Action<string> OnImageSaved;
 
 	public static List<SavedImage> savedImages = new List<SavedImage>();
-	// Setting of the stand-in: null reports the saved path; "DENIED" or "TIMEOUT" reports a failure.
-	public static string failure;
 
 	public static void SaveImage(Texture2D texture, string fileName, string albumName, string fileType) {
-		if (failure != null) {
-			OnImageSaved?.Invoke(failure);
-			return;
-		}
 		savedImages.Add(new SavedImage { texture = texture, fileName = fileName, albumName = albumName, fileType = fileType });
 		OnImageSaved?.Invoke(albumName + "/" + fileName + "." + fileType);
 	}

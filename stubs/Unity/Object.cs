@@ -34,12 +34,8 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { Engine.destroyNow(obj); }
 
 		public static Object FindObjectOfType(Type type) { return Engine.findObjectsOfType(type).FirstOrDefault(); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
-		public static Object Instantiate(Object original) { return Engine.instantiate(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.instantiate(original, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.instantiate(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.instantiate(original, parent); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -66,10 +62,8 @@ namespace UnityEngine
 		}
 		internal GameObject(string name, bool asset) : this(name, new Type[0]) { isAsset = asset; if (asset) Engine.unregister(this); }
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return mActiveSelf; } }
 		public bool activeInHierarchy { get { return mActiveSelf && !destroyed && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -78,9 +72,6 @@ namespace UnityEngine
 			mActiveSelf = value;
 			Engine.activationChanged(this, before);
 		}
-		[Obsolete] public void SetActiveRecursively(bool state) { SetActive(state); foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state); }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type)
 		{
@@ -94,15 +85,8 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() { return (T)(object)components.FirstOrDefault(c => !c.destroyed && c is T); }
-		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return getInChildren(includeInactive).OfType<T>().ToArray(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-			return default(T);
-		}
 		internal IEnumerable<Component> getInChildren(bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy && !isAsset) yield break;
@@ -114,7 +98,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -122,11 +105,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && !c.destroyed && Engine.callMessage(mb, methodName, value, true)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogWarning("SendMessage " + methodName + " has no receiver on " + name);
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (Component c in getInChildren(false).ToArray())
-				if (c is MonoBehaviour mb) Engine.callMessage(mb, methodName, value, true);
 		}
 
 		public static GameObject Find(string name)
@@ -159,18 +137,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject.transform; } }
 		public override string name { get { return mGameObject.name; } set { mGameObject.name = value; } }
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-		public bool CompareTag(string t) { return mGameObject.tag == t; }
-
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
-		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { mGameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { mGameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -196,9 +165,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
 		public void StopAllCoroutines() { Engine.stopCoroutines(this); }
-		public void Invoke(string methodName, float time) { Engine.invoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.cancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -11,8 +11,6 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode { Single, Additive }
 
-	public struct Scene { public string name; }
-
 	public static class SceneManager
 	{
 		/// <summary>Called with the scene's root object once a scene has loaded, to put its objects under it.</summary>
@@ -63,7 +61,6 @@ namespace UnityEngine
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	/// <summary>A real HTTP request: GET, or a form POST (application/x-www-form-urlencoded) when a form is given.</summary>

@@ -25,11 +25,10 @@ namespace UnityEngine
 		public static void LogWarning(object message) { write("Warning: ", message); }
 		public static void LogError(object message) { write("Error: ", message); }
 		public static void LogError(object message, Object context) { write("Error: ", message); }
-		public static void Log(object message, Object context) { write("", message); }
 		public static void LogFormat(string format, params object[] args) { write("", string.Format(format, args)); }
 	}
 
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
+	public enum SystemLanguage { Chinese, English, Japanese, Korean, ChineseSimplified, ChineseTraditional, Unknown }
 
 	public static class Application
 	{
@@ -66,7 +65,6 @@ namespace UnityEngine
 			Debug.Log("OpenURL: " + url);
 		}
 		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
-		internal static void reset() { openedUrls.Clear(); quitRequested = false; }
 	}
 
 	public static class SleepTimeout { public const int NeverSleep = -1; }
@@ -79,7 +77,7 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -89,8 +87,6 @@ namespace UnityEngine
 
 		/// <summary>The host presses a key for the next frame.</summary>
 		public static void pressKey(KeyCode key) { down.Add(key); }
-		/// <summary>The host clicks a mouse button at a screen position for the next frame.</summary>
-		public static void clickMouse(int button, Vector3 position) { mousePosition = position; buttonUp.Add(button); }
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButtonUp(int button) { return buttonUp.Contains(button); }
@@ -142,7 +138,7 @@ namespace UnityEngine
 		public TextAsset(string text) { this.text = text; }
 	}
 	public class Texture : Object { public int width, height; }
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 = 3 }
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
@@ -157,7 +153,7 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name }; }
 	}
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object {}
 
 	/// <summary>An asset bundle holding named assets (the asset-loading scene, or a test, fills it with add).
 	/// As in Unity, an asset may be listed under its path ("sound/bgm_a.mp3") while its object keeps its own name ("bgm_a").</summary>
@@ -167,8 +163,6 @@ namespace UnityEngine
 		public void add(Object asset) { add(asset.name, asset); }
 		public void add(string assetName, Object asset) { assets[assetName] = asset; }
 		public Object LoadAsset(string name, Type type) { return assets.TryGetValue(name, out Object o) && type.IsInstanceOfType(o) ? o : null; }
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-		public bool Contains(string name) { return assets.ContainsKey(name); }
 		public string[] GetAllAssetNames() { return assets.Keys.ToArray(); }
 	}
 
@@ -214,7 +208,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type type)
 		{
 			string file = findFile(path);
@@ -240,9 +233,7 @@ namespace UnityEngine
 		float mEnd = -1f;
 		public bool Play() { return Play(clip); }
 		public bool Play(string animation) { clip = animation; mEnd = Time.time + clipLength; return true; }
-		public void Stop() { mEnd = -1f; }
 		public bool isPlaying { get { return Time.time < mEnd; } }
-		public bool IsPlaying(string name) { return clip == name && isPlaying; }
 	}
 
 	public class Animator : Behaviour
@@ -250,12 +241,10 @@ namespace UnityEngine
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetBool(string name, bool value) { parameters[name] = value; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public void Play(string stateName) { parameters["state"] = stateName; }
 	}
 
 	public class Camera : Behaviour
 	{
-		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 		public float orthographicSize = 1f;
 		/// <summary>Maps a screen point to the world of an orthographic camera centred on its position.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -267,10 +256,10 @@ namespace UnityEngine
 	}
 
 	public class Collider2D : Behaviour {}
-	public class BoxCollider2D : Collider2D { public Vector2 size, offset; }
+	public class BoxCollider2D : Collider2D {}
 	public class GUIText : Behaviour { public string text = string.Empty; }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { LowerRight }
 	public class GUIStyleState { public Color textColor; }
 	public class GUIStyle
 	{
@@ -278,7 +267,7 @@ namespace UnityEngine
 		public int fontSize;
 		public GUIStyleState normal = new GUIStyleState();
 	}
-	public class GUISkin { public GUIStyle button = new GUIStyle(); public GUIStyle label = new GUIStyle(); }
+	public class GUISkin { public GUIStyle button = new GUIStyle(); }
 
 	/// <summary>Immediate-mode GUI: Button is true in the frame the host clicks a button with that text.</summary>
 	public static class GUI
@@ -289,7 +278,6 @@ namespace UnityEngine
 		public static GUISkin skin = new GUISkin();
 		public static void clickButton(string text) { clicked.Add(text); }
 		public static bool Button(Rect position, string text) { return clicked.Contains(text); }
-		public static void Label(Rect position, string text) { labels.Add(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
 		internal static void endFrame() { clicked.Clear(); labels.Clear(); }
 	}

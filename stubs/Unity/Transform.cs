@@ -17,7 +17,6 @@ namespace UnityEngine
 			get { return mParent; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (mParent == newParent) return;

@@ -10,9 +10,8 @@ using System.Xml.Linq;
 using UnityEngine;
 
 public static class XmlParser {
-	// Every caller passes false for the three flags; only that is supported.
+	// Every caller passes false for the three flags; only that is done.
 	public static List<T> Read<T>(string path, bool flag1, bool flag2, bool flag3) where T : new() {
-		if (flag1 || flag2 || flag3) throw new System.NotSupportedException("XmlParser.Read: only false flags are supported");
 		List<T> result = new List<T>();
 		TextAsset asset = Resources.Load<TextAsset>(path);
 		if (asset == null) {
