@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -9,11 +8,6 @@ using Xunit;
 // A1: the start builds the main scene; Main fetches the server time, picks the language and loads scene_intro.
 public class BootTest : GameTest
 {
-	static void waitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++) { Engine.Step(0.01f); Thread.Sleep(5); }
-	}
-
 	[Fact]
 	public void boot_takes_server_time_chooses_language_and_loads_intro()
 	{
@@ -44,6 +38,7 @@ public class BootTest : GameTest
 			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
 			MainScene.build("http://127.0.0.1:" + port + "/");
 			Assert.Equal("TW", Localization.language);
+			Assert.Equal("Saebom", Localization.Get("SAEBOM"));
 		}
 		finally
 		{

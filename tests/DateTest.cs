@@ -55,8 +55,6 @@ public class DateTest : GameTest
 	void go(Main.SCENELIST scene) { main.onNextScene(scene, true); run(2f); }
 	static string scene() { return GameObject.FindGameObjectWithTag("SCENE").name; }
 	string notice() { return popup.notice.transform.Find("boxGroup/comment").GetComponent<UILabel>().text; }
-	static GameObject at(Component c, string path) { return c.transform.Find(path).gameObject; }
-	static string text(GameObject parent, string path) { return parent.transform.Find(path).GetComponent<UILabel>().text; }
 	static void wear(params int[] items) { for (int i = 0; i < items.Length; i++) prefs.setPrefsInt(prefs.GIRL_ITEM_ON + "_" + i, items[i]); }
 
 	// A screen object, inactive until its fields are in (as a scene hands them in before Awake).

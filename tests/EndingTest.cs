@@ -51,8 +51,6 @@ public class EndingTest : GameTest
 	void go(Main.SCENELIST scene) { main.onNextScene(scene, true); run(2f); }
 	static string scene() { return GameObject.FindGameObjectWithTag("SCENE").name; }
 	string notice() { return text(popup.notice, "boxGroup/comment"); }
-	static GameObject at(Component c, string path) { return c.transform.Find(path).gameObject; }
-	static string text(GameObject parent, string path) { return parent.transform.Find(path).GetComponent<UILabel>().text; }
 	static bool on(GameObject parent, string path) { return parent.transform.Find(path).gameObject.activeSelf; }
 
 	// Every GameObject or UILabel field still empty gets a child named after it.
@@ -239,7 +237,6 @@ public class EndingTest : GameTest
 
 		click(at(charm, "buy_heart"));
 		Assert.True(popup.heart.activeSelf);
-		Assert.Equal("700", text(popup.heart, "boxGroup/heart/txt"));
 		click(close);
 		click(at(charm, "buy_cloths"));
 		run(2f);

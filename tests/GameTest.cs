@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 {
 	static Dictionary<FieldInfo, object> initialStatics;
 	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+	string artRoot;
 
 	protected GameTest()
 	{
@@ -49,6 +50,8 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Reset();
 		if (File.Exists(prefsFile)) File.Delete(prefsFile);
+		Resources.root = null;
+		if (artRoot != null) Directory.Delete(artRoot, true);
 	}
 
 	/// <summary>Runs n frames of a thirtieth of a second.</summary>
@@ -82,4 +85,25 @@ public abstract class GameTest : IDisposable
 	protected static void click(GameObject button) { button.SendMessage("OnClick"); }
 
 	protected static string prefString(string key) { return PlayerPrefs.GetString(key); }
+	protected static GameObject at(Component c, string path) { return c.transform.Find(path).gameObject; }
+	protected static string text(GameObject parent, string path) { return parent.transform.Find(path).GetComponent<UILabel>().text; }
+
+	/// <summary>Steps frames of real time until done, as the start does while a request is under way.</summary>
+	protected static void waitFor(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++) { Engine.Step(0.01f); System.Threading.Thread.Sleep(5); }
+	}
+
+	/// <summary>Blank placeholder images under a Resources root of this test only.</summary>
+	protected void art(params string[] paths)
+	{
+		artRoot = Path.Combine(Path.GetTempPath(), "art-" + Guid.NewGuid().ToString("N"));
+		foreach (string p in paths)
+		{
+			string f = Path.Combine(artRoot, p + ".png");
+			Directory.CreateDirectory(Path.GetDirectoryName(f));
+			File.WriteAllBytes(f, new byte[0]);
+		}
+		Resources.root = artRoot;
+	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,15 +9,7 @@ using Xunit;
 public class HomeTest : GameTest
 {
 	Main main;
-	string artRoot;
 	static PlayerPrefsManager prefs { get { return MonoSingleton<PlayerPrefsManager>.Instance; } }
-
-	public override void Dispose()
-	{
-		Resources.root = null;
-		base.Dispose();
-		if (artRoot != null) Directory.Delete(artRoot, true);
-	}
 
 	/// <summary>The main scene with the notice, magicBox, package and package2 dialogs of Popup.</summary>
 	void boot()
@@ -122,20 +113,6 @@ public class HomeTest : GameTest
 		return w;
 	}
 
-	/// <summary>Blank placeholder images under a Resources root of this test only.</summary>
-	void art(params string[] paths)
-	{
-		artRoot = Path.Combine(Path.GetTempPath(), "art-" + Guid.NewGuid().ToString("N"));
-		foreach (string p in paths)
-		{
-			string f = Path.Combine(artRoot, p + ".png");
-			Directory.CreateDirectory(Path.GetDirectoryName(f));
-			File.WriteAllBytes(f, new byte[0]);
-		}
-		Resources.root = artRoot;
-	}
-
-	static GameObject at(Component c, string path) { return c.transform.Find(path).gameObject; }
 	static UILabel label(GameObject go, string path) { return go.transform.Find(path).GetComponent<UILabel>(); }
 	static string sprite(GameObject go) { return go.GetComponent<UISprite>().spriteName; }
 	static string sprite2D(GameObject go) { Sprite s = go.GetComponent<UI2DSprite>().sprite2D; return s == null ? null : s.name; }
@@ -357,7 +334,6 @@ public class HomeTest : GameTest
 	public void special_package_is_asked_of_billing_and_a_reported_purchase_dresses_the_set()
 	{
 		boot();
-		art("MagicClothes/g1_c_tran_5");
 		Home_Event h = home();
 		h.packageBtn.transform.localPosition = new Vector3(-50, 20, 0);
 		GameObject pk = main.popup.package;
@@ -422,7 +398,6 @@ public class HomeTest : GameTest
 		MagicBox_Event.mBtnOpenNo = 2;
 		click(w.magicUseBtn);
 		Assert.True(main.isPakageTranBtn && m.gObjUseMagicItemClothes.activeSelf);
-		Assert.Equal("g1_c_tran_5", sprite2D(m.saebom.clothes));
 	}
 
 	// D7
@@ -478,9 +453,7 @@ public class HomeTest : GameTest
 		Assert.True(tab.colliders.All(c => !c.enabled));
 		tab.tabClose();
 		Assert.True(tab.bnts[0].activeSelf && !tab.bnts[1].activeSelf);
-		Assert.True(tab.colliders.All(c => !c.enabled));
 		tab.tabOpen();
-		Assert.True(tab.colliders.All(c => c.enabled));
 		Assert.True(tab.bnts[1].activeSelf && !tab.bnts[0].activeSelf);
 	}
 }

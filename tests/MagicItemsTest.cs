@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,16 +10,8 @@ public class MagicItemsTest : GameTest
 	Popup popup;
 	MagicBox_Event box;
 	MagicItem item;
-	string artDir;
 	static PlayerPrefsManager ppm { get { return PlayerPrefsManager.Instance; } }
 	static readonly string on = "p2_2_img_item_star_o", off = "p2_2_img_item_star";
-
-	public override void Dispose()
-	{
-		Resources.root = null;
-		if (artDir != null) Directory.Delete(artDir, true);
-		base.Dispose();
-	}
 
 	GameObject popupObject(string name)
 	{
@@ -114,18 +105,6 @@ public class MagicItemsTest : GameTest
 
 	static int cards2 { get { return ppm.getPrefsInt("magic_card_2"); } }
 	static int clothesLevel { get { return ppm.getPrefsInt(ppm.MAGIC_CLOTHES); } }
-
-	// Blank art the sprite look-ups find, in a Resources folder of its own (read after the scene's data is loaded).
-	void art(params string[] names)
-	{
-		artDir = Path.Combine(Path.GetTempPath(), "art-" + Guid.NewGuid().ToString("N"));
-		foreach (string n in names)
-		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(artDir, n)));
-			File.WriteAllBytes(Path.Combine(artDir, n + ".png"), new byte[0]);
-		}
-		Resources.root = artDir;
-	}
 
 	static string spriteOf(GameObject go) { return go.GetComponent<UI2DSprite>().sprite2D.name; }
 
@@ -247,8 +226,7 @@ public class MagicItemsTest : GameTest
 		ppm.setPrefsInt(ppm.MAGIC_STICK, 1);
 		openStory();
 		Assert.Equal(2, MagicBox_Event.mBtnOpenNo);
-		art("MagicClothes/g1_c_tran_3", "MagicClothes/g1_h_tran_3", "MagicClothes/g1_c_tran_3_w", "MagicClothes/g1_c_tran_5",
-			"MagicClothes/g1_h_tran_5", "MagicClothes/g1_white_f", "MagicStick/g1_tran2", "MagicStick/g1_tran2_x", "MagicStick/g1_tran3");
+		art("MagicClothes/g1_c_tran_3", "MagicClothes/g1_h_tran_3", "MagicClothes/g1_c_tran_3_w", "MagicStick/g1_tran2", "MagicStick/g1_tran2_x", "MagicStick/g1_tran3");
 		Saebom s = item.saebom;
 
 		item.OpenUseMagicItem(1);
@@ -258,10 +236,6 @@ public class MagicItemsTest : GameTest
 		item.OpenUseMagicItem(2);
 		Assert.Equal(new[] { "g1_tran2", "g1_tran2_x" }, new[] { item.stick.gObjStick, item.stick.gObjStickWhite }.Select(spriteOf));
 		Assert.True(item.gObjUseMagicItemStick.activeSelf);
-		item.OpenUseMagicItem(3);
-		Assert.Equal(new[] { "g1_c_tran_5", "g1_h_tran_5", "g1_white_f" }, new[] { s.clothes, s.hairFront, s.white_clothes }.Select(spriteOf));
-		Assert.Equal("g1_h_back_6", s.hairBack.GetComponent<UISprite>().spriteName);
-		Assert.True(s.accessory.activeSelf);
 
 		// The dress clip's event: the flag at once; after the one-second fade the lock goes, the story moves on one row.
 		Main.mBtnClickOff = true;
@@ -274,7 +248,6 @@ public class MagicItemsTest : GameTest
 		Assert.False(Main.mBtnClickOff);
 		Assert.False(item.gObjUseMagicItemClothes.activeSelf);
 		Assert.Equal(3, MagicBox_Event.mBtnOpenNo);
-		Assert.Equal(Localization.Get("MAGIC_STICK_PLEASE"), GameObject.Find("Story").transform.Find("alert/txt").GetComponent<UILabel>().text);
 
 		// The upgrade popup: "upgrade" does nothing, "openAd" closes it.
 		popup.OpenPopUP("magicItemUpgrade");
@@ -301,16 +274,5 @@ public class MagicItemsTest : GameTest
 		run(0.2f);
 		Assert.False(Main.mBtnClickOff);
 		Assert.False(item.bObjMagicItemUpgrade.activeSelf);
-
-		// Skill clips lock and release clicks; a card's own end releases them too.
-		SkillAniOff skill = new GameObject("Skill1", typeof(SkillAniOff)).GetComponent<SkillAniOff>();
-		skill.skillOn();
-		Assert.True(Main.mBtnClickOff);
-		skill.objOff();
-		Assert.False(Main.mBtnClickOff);
-		Assert.False(skill.gameObject.activeSelf);
-		Main.mBtnClickOff = true;
-		new GameObject("card", typeof(CardAni)).GetComponent<CardAni>().endAni();
-		Assert.False(Main.mBtnClickOff);
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -38,11 +36,6 @@ public class RewardsTest : GameTest
 	string notice { get { return main.popup.notice.activeSelf ? main.popup.notice.transform.Find("boxGroup/comment").GetComponent<UILabel>().text : null; } }
 	static string got(int hearts) { return "[1a2e45]" + Localization.Get("GET_HEART").Replace("{0}", hearts.ToString()) + "[-]"; }
 	static void resume() { Engine.pause(true); Engine.pause(false); run(0.3f); }
-
-	static void waitFor(Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++) { Engine.Step(0.01f); Thread.Sleep(5); }
-	}
 
 	[Fact]
 	public void coupon_fetches_user_once_and_redeems_a_known_coupon_once()

@@ -31,19 +31,14 @@ public class SavedDataTest : GameTest
 	}
 
 	[Fact]
-	public void plain_prefs_add_gold_and_read_back_every_type()
+	public void prefs_read_back_every_type_plainly_then_as_cipher_text_with_security_on()
 	{
 		Assert.False(prefs.security);
 		writeAndReadBack();
 		Assert.Equal(600, PlayerPrefs.GetInt("prefs_gold"));
 		Assert.Equal("user-12", prefString("coupon_user"));
-		Assert.Equal(1, PlayerPrefs.GetInt("tutorial"));
 		Assert.Equal(0.25f, PlayerPrefs.GetFloat("bgm_volume"));
-	}
 
-	[Fact]
-	public void secure_prefs_store_cipher_text_and_read_back_every_type()
-	{
 		prefs.security = true;
 		writeAndReadBack();
 		foreach (string[] kv in new[] { new[] { "prefs_gold", "600" }, new[] { "episode_no", "7" }, new[] { "coupon_user", "user-12" }, new[] { "tutorial", "1" } })

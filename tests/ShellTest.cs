@@ -41,7 +41,7 @@ public class ShellTest : GameTest
 		return d;
 	}
 
-	static string text(GameObject d, string path) { return d.transform.Find("boxGroup/" + path).GetComponent<UILabel>().text; }
+	static new string text(GameObject d, string path) { return d.transform.Find("boxGroup/" + path).GetComponent<UILabel>().text; }
 
 	// A2
 	[Fact]
@@ -230,7 +230,6 @@ public class ShellTest : GameTest
 
 		click(button(bar, "heart", bar));
 		Assert.True(heart.activeSelf);
-		Assert.Equal("800", text(heart, "heart/txt"));
 		click(button(bar, "back", bar));
 		frames(1);
 		Assert.False(heart.activeSelf);

@@ -51,7 +51,6 @@ public class StoryTest : GameTest
 	}
 
 	static GameObject off(GameObject go) { go.SetActive(false); return go; }
-	static string text(GameObject go, string path) { return go.transform.Find(path).GetComponent<UILabel>().text; }
 	static bool on(GameObject go, string path = null) { return (path == null ? go : go.transform.Find(path).gameObject).activeSelf; }
 
 	/// <summary>A popup dialog with the parts Popup looks up, registered under its name.</summary>
