@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -40,17 +39,7 @@ public class DateTest : GameTest
 
 	public override void Dispose() { SceneManager.sceneBuilder = null; base.Dispose(); }
 
-	GameObject dialog(string name)
-	{
-		GameObject d = child(popup.gameObject, name);
-		child(d, "bg", typeof(UISprite), typeof(TweenAlpha));
-		child(d, "boxGroup", typeof(TweenScale), typeof(TweenAlpha));
-		foreach (string path in new[] { "comment", "heart/txt", "charm/txt" }) child(d, "boxGroup/" + path, typeof(UILabel));
-		child(d, "boxGroup/btnGroup/one");
-		child(d, "boxGroup/btnGroup/two");
-		d.SetActive(false);
-		return d;
-	}
+	GameObject dialog(string name) { return dialog(popup, name, "comment", "heart/txt", "charm/txt"); }
 
 	void go(Main.SCENELIST scene) { main.onNextScene(scene, true); run(2f); }
 	static string scene() { return GameObject.FindGameObjectWithTag("SCENE").name; }
@@ -59,13 +48,6 @@ public class DateTest : GameTest
 
 	// A screen object, inactive until its fields are in (as a scene hands them in before Awake).
 	static GameObject screen(GameObject root, string name) { GameObject s = child(root, name); s.SetActive(false); return s; }
-
-	// Every GameObject field still empty gets a child named after it, with the widgets the screens ask of it.
-	static void fill(MonoBehaviour s)
-	{
-		foreach (FieldInfo f in s.GetType().GetFields().Where(f => f.FieldType == typeof(GameObject) && f.GetValue(s) == null))
-			f.SetValue(s, child(s.gameObject, f.Name, typeof(UISprite), typeof(UI2DSprite)));
-	}
 
 	static GameObject saebom(GameObject s) { GameObject g = child(s, "Saebom"); fill(g.AddComponent<Saebom>()); return g; }
 	static GameObject taro(GameObject s) { GameObject g = child(s, "Taro"); fill(child(g, "Taro").AddComponent<Taro>()); return g; }
@@ -145,15 +127,6 @@ public class DateTest : GameTest
 		return d;
 	}
 
-	// As the asset-loading scene fills Main's tables: a bundle of blank sprites of those names.
-	void bundle(string type, params string[] names)
-	{
-		AssetBundle b = new AssetBundle();
-		foreach (string n in names) b.add(Sprite.Create(new Texture2D(1, 1) { name = n }, new Rect(0, 0, 1, 1), Vector2.zero));
-		main.mAssetBundleTable[type] = b;
-		main.mAssetBundleNameTable[type] = names;
-	}
-
 	[Fact]
 	public void date_map_opens_places_from_worn_items_starts_a_date_and_ends_a_pending_one()
 	{
@@ -225,8 +198,8 @@ public class DateTest : GameTest
 	public void date_story_spends_and_buys_touches_saves_shares_once_and_ends_with_charm()
 	{
 		boot();
-		bundle("illust", "date_illust_00");
-		bundle("share", "share_01_tw");
+		bundle(main, "illust", "date_illust_00");
+		bundle(main, "share", "share_01_tw");
 		DateStory_Event.mDateNo = 0;
 		go(Main.SCENELIST.scene_date_story);
 		GameObject talk = story.gObjTalkBox, taerim = story.gObjMens[0];

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -31,16 +30,7 @@ public class EndingTest : GameTest
 		};
 		main = MainScene.build("http://127.0.0.1:" + GameServer.freePort() + "/");
 		popup = main.popup;
-		foreach (string d in new[] { "notice", "magicTest", "heart" })
-		{
-			GameObject g = child(popup.gameObject, d);
-			child(g, "bg", typeof(TweenAlpha));
-			child(g, "boxGroup", typeof(TweenScale));
-			foreach (string path in new[] { "comment", "heart/txt" }) child(g, "boxGroup/" + path, typeof(UILabel));
-			child(g, "boxGroup/btnGroup/one"); child(g, "boxGroup/btnGroup/two");
-			g.SetActive(false);
-			typeof(Popup).GetField(d).SetValue(popup, g);
-		}
+		foreach (string d in new[] { "notice", "magicTest", "heart" }) dialog(popup, d, "comment", "heart/txt");
 		yes = button(popup.gameObject, "yes", popup.gameObject);
 		close = button(popup.gameObject, "close", popup.gameObject);
 		frames(1);
@@ -52,14 +42,6 @@ public class EndingTest : GameTest
 	static string scene() { return GameObject.FindGameObjectWithTag("SCENE").name; }
 	string notice() { return text(popup.notice, "boxGroup/comment"); }
 	static bool on(GameObject parent, string path) { return parent.transform.Find(path).gameObject.activeSelf; }
-
-	// Every GameObject or UILabel field still empty gets a child named after it.
-	static void fill(MonoBehaviour s)
-	{
-		foreach (FieldInfo f in s.GetType().GetFields().Where(f => f.GetValue(s) == null))
-			if (f.FieldType == typeof(GameObject)) f.SetValue(s, child(s.gameObject, f.Name, typeof(UISprite), typeof(UI2DSprite)));
-			else if (f.FieldType == typeof(UILabel)) f.SetValue(s, child(s.gameObject, f.Name, typeof(UILabel)).GetComponent<UILabel>());
-	}
 
 	// The cast as the dialog screens hold them: Saebom, Taro (his sprite on a child "Taro"), the men, the black panel.
 	static void cast(MonoBehaviour s)
@@ -142,15 +124,6 @@ public class EndingTest : GameTest
 		button(s, "next", s);
 		fill(d);
 		return d;
-	}
-
-	// As the asset-loading scene fills Main's tables: a bundle of blank sprites of those names.
-	void bundle(string type, params string[] names)
-	{
-		AssetBundle b = new AssetBundle();
-		foreach (string n in names) b.add(Sprite.Create(new Texture2D(1, 1) { name = n }, new Rect(0, 0, 1, 1), Vector2.zero));
-		main.mAssetBundleTable[type] = b;
-		main.mAssetBundleNameTable[type] = names;
 	}
 
 	[Fact]
@@ -250,8 +223,8 @@ public class EndingTest : GameTest
 		prefs.setPrefsInt("charm_score_0", 431);
 		prefs.setPrefsInt(prefs.ENDING_MEN, 0);
 		boot();
-		bundle("illust", "ending_illust_00");
-		bundle("share", "share_04_tw");
+		bundle(main, "illust", "ending_illust_00");
+		bundle(main, "share", "share_04_tw");
 		Func<string> title = () => text(ending.gObjTitleBar, "title/txt");
 		Func<string> talk = () => text(ending.gObjTalkBox, "talk");
 
@@ -378,7 +351,7 @@ public class EndingTest : GameTest
 		prefs.setPrefsBoolean("date_illust_0", true);
 		prefs.setPrefsBoolean("ending_illust_1", true);
 		boot();
-		bundle("illust", "date_illust_00");
+		bundle(main, "illust", "date_illust_00");
 		go(Main.SCENELIST.scene_diary);
 		GameObject[] p = diary.items;
 		Assert.Equal(Localization.Get("CHARACTER") + " 1", diary.uLabelPageTxt.text);

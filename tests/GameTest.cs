@@ -94,6 +94,40 @@ public abstract class GameTest : IDisposable
 		for (int i = 0; i < 500 && !done(); i++) { Engine.Step(0.01f); System.Threading.Thread.Sleep(5); }
 	}
 
+	/// <summary>A dialog of Popup (its inspector field of that name) with the bg and boxGroup tweens, the button groups and the labels named under boxGroup.</summary>
+	protected static GameObject dialog(Popup popup, string name, params string[] labels)
+	{
+		GameObject d = child(popup.gameObject, name);
+		child(d, "bg", typeof(UISprite), typeof(TweenAlpha));
+		child(d, "boxGroup", typeof(TweenScale), typeof(TweenAlpha));
+		foreach (string l in labels) child(d, "boxGroup/" + l, typeof(UILabel));
+		child(d, "boxGroup/btnGroup/one"); child(d, "boxGroup/btnGroup/two");
+		d.SetActive(false);
+		typeof(Popup).GetField(name).SetValue(popup, d);
+		return d;
+	}
+
+	/// <summary>Every GameObject or UILabel field of s still empty gets a child named after it.</summary>
+	protected static void fill(MonoBehaviour s)
+	{
+		foreach (FieldInfo f in s.GetType().GetFields().Where(f => f.GetValue(s) == null))
+			if (f.FieldType == typeof(GameObject)) f.SetValue(s, child(s.gameObject, f.Name, typeof(UISprite), typeof(UI2DSprite)));
+			else if (f.FieldType == typeof(UILabel)) f.SetValue(s, child(s.gameObject, f.Name, typeof(UILabel)).GetComponent<UILabel>());
+	}
+
+	/// <summary>A bundle of the type ("sound", "illust" ...) with blank assets listed under their paths, as the asset-loading scene fills Main's tables.</summary>
+	protected static void bundle(Main main, string type, params string[] paths)
+	{
+		AssetBundle b = new AssetBundle();
+		foreach (string p in paths)
+		{
+			string name = Path.GetFileNameWithoutExtension(p);
+			b.add(p, type == "sound" ? (UnityEngine.Object)new AudioClip { name = name } : Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), Vector2.zero));
+		}
+		main.mAssetBundleTable[type] = b;
+		main.mAssetBundleNameTable[type] = b.GetAllAssetNames();
+	}
+
 	/// <summary>Blank placeholder images under a Resources root of this test only.</summary>
 	protected void art(params string[] paths)
 	{

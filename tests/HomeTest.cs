@@ -15,8 +15,7 @@ public class HomeTest : GameTest
 	void boot()
 	{
 		main = MainScene.build("http://127.0.0.1:" + GameServer.freePort() + "/");
-		GameObject p = main.popup.gameObject, n = dialog("notice");
-		child(n, "boxGroup/comment", typeof(UILabel));
+		GameObject p = main.popup.gameObject, n = dialog(main.popup, "notice", "comment");
 		foreach (string b in new[] { "one/yes", "two/yes", "two/close" }) button(n, "boxGroup/btnGroup/" + b, p);
 		dialog("magicBox");
 		foreach (string name in new[] { "package", "package2" })
@@ -32,15 +31,7 @@ public class HomeTest : GameTest
 		frames(1);
 	}
 
-	GameObject dialog(string name)
-	{
-		GameObject d = child(main.popup.gameObject, name);
-		child(d, "bg", typeof(TweenAlpha));
-		child(d, "boxGroup", typeof(TweenScale));
-		d.SetActive(false);
-		typeof(Popup).GetField(name).SetValue(main.popup, d);
-		return d;
-	}
+	GameObject dialog(string name) { return dialog(main.popup, name); }
 
 	// Home's GameObject fields: the first ten are buttons named as Home_Event.OnClick reads them.
 	static readonly string[] homeObjs = { "gObjMagicBox:MagicBox", "gObjStory:Story", "gObjDate:Date", "gObjDiary:Diary", "gObjMagicTest:ready",

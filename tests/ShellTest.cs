@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,18 +17,6 @@ public class ShellTest : GameTest
 	}
 
 	static string scene() { return string.Join(",", GameObject.FindGameObjectsWithTag("SCENE").Select(g => g.name)); }
-
-	/// <summary>A dialog of Popup (its inspector field of that name) with the bg and boxGroup tweens and the labels named under boxGroup.</summary>
-	protected static GameObject dialog(Popup popup, string name, params string[] labels)
-	{
-		GameObject d = child(popup.gameObject, name);
-		child(d, "bg", typeof(UISprite), typeof(TweenAlpha));
-		child(d, "boxGroup", typeof(TweenScale), typeof(TweenAlpha));
-		foreach (string l in labels) child(d, "boxGroup/" + l, typeof(UILabel));
-		d.SetActive(false);
-		typeof(Popup).GetField(name).SetValue(popup, d);
-		return d;
-	}
 
 	/// <summary>The notice dialog with its one-button and two-button groups.</summary>
 	protected static GameObject notice(Popup popup)
@@ -286,19 +273,6 @@ public class ShellTest : GameTest
 		Assert.Equal("[1a2e45]You got 70 hearts![-]", text(note, "comment"));
 	}
 
-	/// <summary>A bundle of the type ("sound", "background" ...) listing its assets under their paths, as the asset-loading scene fills Main's tables.</summary>
-	static void bundle(Main main, string type, params string[] paths)
-	{
-		AssetBundle b = new AssetBundle();
-		foreach (string p in paths)
-		{
-			string name = Path.GetFileNameWithoutExtension(p);
-			b.add(p, type == "sound" ? (UnityEngine.Object)new AudioClip { name = name } : new Sprite { name = name });
-		}
-		main.mAssetBundleTable[type] = b;
-		main.mAssetBundleNameTable[type] = b.GetAllAssetNames();
-	}
-
 	// A7
 	[Fact]
 	public void sound_art_and_volumes()
@@ -339,24 +313,12 @@ public class ShellTest : GameTest
 		Assert.Null(main.findMinicut("minicut_9"));
 		Assert.Null(main.findAudioClip("bgm_date"));
 
-		string dir = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "MagicStick"));
-		File.WriteAllBytes(Path.Combine(dir, "MagicStick", "stick_1.png"), new byte[0]);
-		string root = Resources.root;
-		Resources.root = dir;
-		try
-		{
-			ResourceManager res = MonoSingleton<ResourceManager>.Instance;
-			Assert.Equal("stick_1", res.GetSpriteRes("MagicStick", "stick_1").name);
-			Assert.Null(res.GetSpriteRes("MagicStick", "stick_2"));
-			res.LoadAtles("MagicStick");
-			Assert.Equal("stick_1", res.GetAtles("stick_1").name);
-		}
-		finally
-		{
-			Resources.root = root;
-			Directory.Delete(dir, true);
-		}
+		art("MagicStick/stick_1");
+		ResourceManager res = MonoSingleton<ResourceManager>.Instance;
+		Assert.Equal("stick_1", res.GetSpriteRes("MagicStick", "stick_1").name);
+		Assert.Null(res.GetSpriteRes("MagicStick", "stick_2"));
+		res.LoadAtles("MagicStick");
+		Assert.Equal("stick_1", res.GetAtles("stick_1").name);
 
 		SoundOption option = MonoSingleton<SoundOption>.Instance;
 		option.bgmVolume(0.3f);

@@ -54,15 +54,7 @@ public class StoryTest : GameTest
 	static bool on(GameObject go, string path = null) { return (path == null ? go : go.transform.Find(path).gameObject).activeSelf; }
 
 	/// <summary>A popup dialog with the parts Popup looks up, registered under its name.</summary>
-	GameObject dialog(string name)
-	{
-		GameObject d = child(main.popup.gameObject, name);
-		child(d, "bg", typeof(UISprite), typeof(TweenAlpha));
-		child(d, "boxGroup", typeof(TweenScale), typeof(TweenAlpha));
-		child(d, "boxGroup/comment", typeof(UILabel)); child(d, "boxGroup/btnGroup/one"); child(d, "boxGroup/btnGroup/two"); child(d, "boxGroup/card");
-		typeof(Popup).GetField(name).SetValue(main.popup, d);
-		return off(d);
-	}
+	GameObject dialog(string name) { GameObject d = dialog(main.popup, name, "comment"); child(d, "boxGroup/card"); return d; }
 
 	[Fact]
 	public void story_map_opens_the_episode_place_and_enters_only_its_story()

@@ -38,7 +38,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.instantiate(original, null); }
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { RequireReceiver }
 
 	public class GameObject : Object
 	{
