@@ -23,7 +23,6 @@ public static class MainScene
 		main.gObjBlack.SetActive(false);
 		main.mMainCamera = child(root, "Camera").AddComponent<Camera>();
 		main.gObjClickParticle = child(root, "ClickParticle");
-		main.gObjClickParticle.SetActive(false);
 
 		main.titleBar = child(root, "TitleBar");
 		main.titleBar.SetActive(false);

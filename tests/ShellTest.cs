@@ -169,6 +169,20 @@ public class ShellTest : GameTest
 		run(0.1f);
 		click(loose);
 		Assert.Equal(new[] { "create loose", "click loose" }, gui.got);
+
+		// a tap (mouse button 0 released) shows the click particle at the camera's world point, unless clicks are off
+		boot();
+		Vector3 point = new Vector3(UnityEngine.Screen.width / 2 + UnityEngine.Screen.height / 4, UnityEngine.Screen.height / 4, 0);
+		Main.mBtnClickOff = true;
+		Input.releaseMouse(0, point);
+		frames(1);
+		Assert.Null(GameObject.Find("ClickParticle(Clone)"));
+		Main.mBtnClickOff = false;
+		Input.releaseMouse(0, point);
+		frames(1);
+		GameObject particle = GameObject.Find("ClickParticle(Clone)");
+		Assert.True(particle != null && particle.activeSelf);
+		Assert.Equal(new Vector3(0.5f, -0.5f, 0), particle.transform.position);
 	}
 
 	// A5

@@ -87,6 +87,8 @@ namespace UnityEngine
 
 		/// <summary>The host presses a key for the next frame.</summary>
 		public static void pressKey(KeyCode key) { down.Add(key); }
+		/// <summary>The host releases a mouse button at a screen point for the next frame.</summary>
+		public static void releaseMouse(int button, Vector3 position) { mousePosition = position; buttonUp.Add(button); }
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButtonUp(int button) { return buttonUp.Contains(button); }
