@@ -235,7 +235,7 @@ public class PlayerPrefsManager : MonoSingleton<PlayerPrefsManager> {
 	{	
 		if( security )
 		{
-			return (string)getPrefs(name);
+			return getPrefs(name) as string ?? string.Empty;
 		}
 		else 
 		{
@@ -311,13 +311,13 @@ public class PlayerPrefsManager : MonoSingleton<PlayerPrefsManager> {
 		string tmpStr = null;
 		int tmpInt = 0;
 		float tmpFloat = 0f;
-		if( checkStringPrefsKey(key) )
+		if( param is string )
 		{
 			tmpStr = (string)param;
 			str = tmpStr;			
 		}
 		else
-		if( checkFloatPrefsKey(key) )
+		if( param is float )
 		{
 			tmpFloat = (float)param;
 			str = tmpFloat.ToString();

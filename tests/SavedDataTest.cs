@@ -18,14 +18,20 @@ public class SavedDataTest : GameTest
 		prefs.setPrefsBoolean(prefs.TUTORIAL, true);
 		prefs.setPrefsBoolean(prefs.FIRST_PLAY, false);
 		prefs.setPrefsFloat(prefs.BGM_VOLUME, 0.25f);
+		// keys outside the string and float groups keep the kind they are written with
+		prefs.setPrefsFloat(prefs.GAME_VOLUME, 0.5f);
+		prefs.setPrefsString(prefs.STORY_CHOICE + "_1", "3_2_0_2");
 		Assert.Equal(7, prefs.getPrefsInt(prefs.EPISODE_NO));
 		Assert.Equal("user-12", prefs.getPrefsString(prefs.COUPON_USER));
 		Assert.True(prefs.getPrefsBoolean(prefs.TUTORIAL));
 		Assert.False(prefs.getPrefsBoolean(prefs.FIRST_PLAY));
 		Assert.Equal(0.25f, prefs.getPrefsFloat(prefs.BGM_VOLUME));
+		Assert.Equal(0.5f, prefs.getPrefsFloat(prefs.GAME_VOLUME));
+		Assert.Equal("3_2_0_2", prefs.getPrefsString(prefs.STORY_CHOICE + "_1"));
 		// keys never written read as empty
 		Assert.Equal(0, prefs.getPrefsInt(prefs.SKINSHIP_COUNT));
 		Assert.Equal("", prefs.getPrefsString(prefs.ATTEND_KEY));
+		Assert.Equal("", prefs.getPrefsString(prefs.STORY_CHOICE + "_2"));
 		Assert.False(prefs.getPrefsBoolean(prefs.REVIEW_KEY));
 		Assert.Equal(0f, prefs.getPrefsFloat(prefs.EFFECT_VOLUME));
 	}
