@@ -392,6 +392,8 @@ public class DateStart_Event : EventManager {
 			return gObjMens[1];
 		}else if(Localization.Get("UHA").Equals(characterName)){
 			return gObjMens[2];
+		}else if(Localization.Get("JAEMIN").Equals(characterName) || Localization.Get("JAEHA").Equals(characterName)){
+			return gObjMens[3];
 		}else {
 			return null;
 		}

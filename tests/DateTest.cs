@@ -53,7 +53,7 @@ public class DateTest : GameTest
 	static GameObject taro(GameObject s) { GameObject g = child(s, "Taro"); fill(child(g, "Taro").AddComponent<Taro>()); return g; }
 	static GameObject[] men(GameObject s)
 	{
-		return new[] { "Taerim", "Yeongjo", "Uha" }.Select(n => { GameObject m = child(s, n); child(m, "face", typeof(UISprite)); child(m, "face_ani"); return m; }).ToArray();
+		return new[] { "Taerim", "Yeongjo", "Uha", "Jaemin" }.Select(n => { GameObject m = child(s, n); child(m, "face", typeof(UISprite)); child(m, "face_ani"); return m; }).ToArray();
 	}
 	static GameObject blackBg(GameObject s) { GameObject b = child(s, "BlackBgPanel", typeof(UISprite)); b.SetActive(false); return b; }
 
@@ -175,6 +175,11 @@ public class DateTest : GameTest
 		click(at(start, "next"));
 		Assert.Equal("Saebom", start.uiLabelName.text);
 		Assert.False(start.gObjMens[0].activeSelf);
+		// A row of Jaeha shows the fourth man at his slot, with his face.
+		start.setCharacter(new DialogTable { character = Localization.Get("JAEHA"), face_0 = "c1_2", chrPos = 1 });
+		Assert.True(start.gObjMens[3].activeSelf);
+		Assert.Equal(new Vector3(0, -55, 0), start.gObjMens[3].transform.localPosition);
+		Assert.Equal("c1_2", start.gObjMens[3].transform.Find("face").GetComponent<UISprite>().spriteName);
 
 		click(start.gObjReady);
 		run(3f);
