@@ -55,7 +55,7 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		saebomLookChange();
 		taroLookChange();
 		checkCharmHeart();
-		onOffPanel(0);
+		base.StartCoroutine(this.onOffPanel(0));
 		// The branches below are exclusive and checked in priority order. Only one pending
 		// redirect or popup runs per home visit, and the later episode branches run only when no
 		// hidden story, magic test or date start is pending.

@@ -124,6 +124,9 @@ public class HomeTest : GameTest
 		Assert.True(h.tabItems.Take(3).All(i => shows(i, "buy") && !shows(i, "put_on") && !shows(i, "strip")));
 		Assert.Equal(0.5f, h.uSliderCharm.value, 3);
 		Assert.Equal("p1_1_bg1", h.background.sprite2D.name);
+		// the entry fades in with the title bar and the contents panel up
+		run(1.5f);
+		Assert.True(main.titleBar.activeSelf && h.gObjContentsPanel.activeSelf && !h.gObjEndingPanel.activeSelf);
 		// the first visit of a run offers the package, and closing it offers package2
 		Assert.True(main.popup.package.activeSelf);
 		click(at(main.popup.package.transform, "close"));
