@@ -31,7 +31,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 	// 해당 폴더를 찾아 캐싱
 	public void Load(string subfolder)
 	{
-		foreach (object obj in Resources.LoadAll (subfolder)) {
+		foreach (object obj in Resources.LoadAll<GameObject> (subfolder)) {
 			GameObject key = obj as GameObject;
 			_cache[key.name] = key;
 		}

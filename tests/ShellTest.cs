@@ -333,6 +333,10 @@ public class ShellTest : GameTest
 		Assert.Null(res.GetSpriteRes("MagicStick", "stick_2"));
 		res.LoadAtles("MagicStick");
 		Assert.Equal("stick_1", res.GetAtles("stick_1").name);
+		// a folder of prefabs and images caches its prefabs
+		System.IO.File.WriteAllText(System.IO.Path.Combine(Resources.root, "MagicStick", "Skill0.prefab"), "");
+		res.Load("MagicStick");
+		Assert.Equal("Skill0", res.Get("Skill0").name);
 
 		SoundOption option = MonoSingleton<SoundOption>.Instance;
 		option.bgmVolume(0.3f);
