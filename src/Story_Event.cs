@@ -235,6 +235,7 @@ public class Story_Event : EventManagerSingleTone<Story_Event>
                 mMagicItemCheckFlag = false;
 
                 gObjAlert.SetActive(false);
+                CancelInvoke("magicBoxSelectSound");
                 if (!checkMagicItemLevel(mStory_data))
                 {
                     // Throws if no tag-6 row was recorded since the last clear.

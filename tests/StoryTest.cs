@@ -208,6 +208,8 @@ public class StoryTest : GameTest
 		run(1.1f);
 		Assert.Equal(Localization.Get("MAGIC_STICK_PLEASE"), text(story.gObjAlert, "txt"));
 		Assert.Equal(3, MagicBox_Event.mBtnOpenNo);
+		click(story.gObjMagicBox);
+		click(close);
 		useShow.gameObject.SetActive(true);
 		useShow.useItem(2);
 		run(1.1f);
@@ -219,6 +221,10 @@ public class StoryTest : GameTest
 		run(1f);
 		next();
 		Assert.Equal("Let us check how strong your magic is.", story.uiLabelTalk.text);
+		// the prompt's repeated box sound stops with it
+		main.mEffectName = "";
+		run(2.5f);
+		Assert.Equal("", main.mEffectName);
 		prefs.setPrefsInt(prefs.MAGIC_CLOTHES, 1);
 		prefs.setPrefsInt(prefs.MAGIC_STICK, 1);
 		next();
