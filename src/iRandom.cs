@@ -2,9 +2,11 @@ using System;
 
 public sealed class iRandom
 {
+    static readonly Random mRandom = new Random( (int)DateTime.Now.Ticks );
+
     public static Random Random( )
     {
-        return new Random( (int)DateTime.Now.Ticks );
+        return mRandom;
     }
 
     public static int Range( int start, int end )
