@@ -815,7 +815,7 @@ public class Prologue_Event : EventManagerSingleTone<Prologue_Event>
 			StartCoroutine(playDataCoroutine());
 		} else if(mStory_data.idx == 118){
 			mOutroAniFlag = true;
-			playBlackBg(2);
+			playBlackBg(0);
 		} else {
 			playData ();
 		}

@@ -286,7 +286,13 @@ public class StoryTest : GameTest
 	public void prologue_plays_panel_and_rows_then_opens_tutorial_or_is_skipped()
 	{
 		Prologue_Event prologue = null;
-		screens["scene_prologue"] = root => prologue = buildPrologue(root);
+		// The shipped table is short; rows 118 and 119 of the full prologue go in before its end row.
+		screens["scene_prologue"] = root => {
+			prologue = buildPrologue(root);
+			DataInfo.Instance.getDialogTableList().InsertRange(6, new[] {
+				new DialogTable { idx = 118, symbol_img = "prologue_symbol_2" },
+				new DialogTable { idx = 119, tag_type = 15, symbol_img = "prologue_symbol_3" } });
+		};
 		boot();
 		go(Main.SCENELIST.scene_prologue);
 		Action next = () => { click(prologue.gObjBtnNext); run(2.2f); };
@@ -312,8 +318,17 @@ public class StoryTest : GameTest
 		Assert.Equal(new Vector3(-160, -55, 0), taro.localPosition);
 		Assert.False(Main.mBtnClickOff);
 
-		// The end row: episode 1, and the tutorial the first time.
+		// Row 118 fades to black and opens the outro panel, whose rows then move on by themselves, one at a time.
 		next();
+		Func<string> outro = () => prologue.gObjAniOutro.transform.Find("img").GetComponent<UISprite>().spriteName;
+		Assert.True(on(prologue.gObjAniOutro));
+		run(3.5f);
+		Assert.Equal("prologue_symbol_2_tw", outro());
+		run(5f);
+		Assert.Equal("prologue_symbol_3_tw", outro());
+
+		// The end row: episode 1, and the tutorial the first time.
+		run(7f);
 		Assert.Equal(1, prefs.getPrefsInt(prefs.EPISODE_NO));
 		Assert.Equal("scene_tutorial", scene);
 
