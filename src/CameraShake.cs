@@ -27,7 +27,7 @@ public class CameraShake : MonoBehaviour
             pos.x = Random.Range(-shakeSense, shakeSense);
             pos.y = Random.Range(-shakeSense, shakeSense);
             pos.z = Random.Range(-shakeSense, shakeSense);
-            transform.localPosition += pos;
+            transform.localPosition = myLocalPosition + pos;
             yield return new WaitForEndOfFrame();
         }
         transform.localPosition = myLocalPosition;

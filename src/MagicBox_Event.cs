@@ -342,12 +342,12 @@ public class MagicBox_Event : EventManagerSingleTone<MagicBox_Event> {
 		
 		
 		if(cardNo > 0){
-			// reset card image
-			removeCardChild();
 			// The placeholder fades out before the chosen card is created in its slot.
 			yield return StartCoroutine(fadeOut(changeInfo.transform.Find("defaultCard").gameObject));
 			
-			// Earlier card copies are cleared above so only one card sits in the slot.
+			// reset card image: earlier card copies are cleared after the fade, so only one card
+			// sits in the slot even when cards are clicked within it.
+			removeCardChild();
 			GameObject cardObj = (GameObject)Instantiate(cards[cardNo - 1]);
 			cardObj.transform.parent = changeInfo.transform.Find("card").transform;
 			cardObj.transform.localPosition = new Vector3(0f, 0f, 0f);

@@ -574,14 +574,14 @@ public class Prologue_Event : EventManagerSingleTone<Prologue_Event>
 			case (int)eSTORY_EFFECT_TYPE._5_MOVE_LEFT:
 				if(tempObj != null)
 				{
-					yield return StartCoroutine(CharacterMove(tempObj, mVecLeft));
+					yield return StartCoroutine(CharacterMove(tempObj, Localization.Get("SAEBOM_CHILD", true).Equals(story_data.character) ? mSaebomVecLeft : mVecLeft));
 				}
 				yield break;
 			
 			case (int)eSTORY_EFFECT_TYPE._6_MOVE_RIGHT:
 				if(tempObj != null)
 				{
-					yield return StartCoroutine(CharacterMove(tempObj, mVecRight));
+					yield return StartCoroutine(CharacterMove(tempObj, Localization.Get("SAEBOM_CHILD", true).Equals(story_data.character) ? mSaebomVecRight : mVecRight));
 				}
 				yield break;
 			
