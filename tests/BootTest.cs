@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// A1: the start builds the main scene; Main fetches the server time, picks the language and loads scene_intro.
+// The start builds the main scene; Main fetches the server time, picks the language and loads scene_intro.
 public class BootTest : GameTest
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Xunit;
 
-// B2: DataPaser loads each table (the file its arguments name) into DataInfo.
+// DataPaser loads each table (the file its arguments name) into DataInfo.
 public class DataTablesTest : GameTest
 {
 	static DataPaser paser { get { return DataPaser.Instance; } }

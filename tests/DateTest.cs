@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// G1-G4: the date map, asking for a date, the date story with touches and illustrations, the buy-touches popup.
+// The date map, asking for a date, the date story with touches and illustrations, the buy-touches popup.
 public class DateTest : GameTest
 {
 	Main main;

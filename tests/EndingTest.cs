@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// H1-H5: the magic test, the charm check, the endings, the ending choice and the diary.
+// The magic test, the charm check, the endings, the ending choice and the diary.
 public class EndingTest : GameTest
 {
 	Main main;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// I1: Util, CameraShake, ChangeFontType, MyComponent and iRandom.
+// Util, CameraShake, ChangeFontType, MyComponent and iRandom.
 public class HelpersTest : GameTest
 {
 	[Fact]

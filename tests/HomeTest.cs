@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// D1-D8: home entry, shop, menu, date start, looks, special packages, the share window and TabOnOff.
+// Home entry, shop, menu, date start, looks, special packages, the share window and TabOnOff.
 public class HomeTest : GameTest
 {
 	Main main;
@@ -111,7 +111,6 @@ public class HomeTest : GameTest
 	static bool shows(GameObject item, string button) { return item.transform.Find("btn/" + button).gameObject.activeSelf; }
 	static string loc(string key) { return Localization.Get(key); }
 
-	// D1
 	[Fact]
 	public void home_entry_fills_the_shop_and_runs_the_one_pending_step()
 	{
@@ -155,7 +154,6 @@ public class HomeTest : GameTest
 		Assert.False(Home_Event.mHiddenStoryFlag);
 	}
 
-	// D2
 	[Fact]
 	public void shop_buys_wears_and_strips_items_for_hearts()
 	{
@@ -200,7 +198,6 @@ public class HomeTest : GameTest
 		Assert.False(prefs.getPrefsBoolean("girl_item_0_1"));
 	}
 
-	// D3
 	[Fact]
 	public void home_menu_goes_where_the_episode_sends_it()
 	{
@@ -239,7 +236,6 @@ public class HomeTest : GameTest
 		Assert.Equal(2, Ending_Event.mEndingMenNo);
 	}
 
-	// D4
 	[Fact]
 	public void date_start_unlocks_with_two_listed_items_and_can_be_given_up()
 	{
@@ -271,7 +267,6 @@ public class HomeTest : GameTest
 		Assert.False(h.gObjDateO.activeSelf || h.gObjDateX.activeSelf);
 	}
 
-	// D5
 	[Fact]
 	public void looks_follow_worn_items_magic_outfit_and_item_level()
 	{
@@ -323,7 +318,6 @@ public class HomeTest : GameTest
 		Assert.Equal("g1_tran3_x", sprite2D(k.gObjStickWhite));
 	}
 
-	// D6
 	[Fact]
 	public void special_package_is_asked_of_billing_and_a_reported_purchase_dresses_the_set()
 	{
@@ -394,7 +388,6 @@ public class HomeTest : GameTest
 		Assert.True(main.isPakageTranBtn && m.gObjUseMagicItemClothes.activeSelf);
 	}
 
-	// D7
 	[Fact]
 	public void share_window_posts_the_screen_and_pays_once_per_item()
 	{
@@ -435,7 +428,6 @@ public class HomeTest : GameTest
 		Assert.True(prefs.getPrefsBoolean("dress_twitter_" + loc("SET_1")));
 	}
 
-	// D8
 	[Fact]
 	public void tab_on_off_switches_colliders_and_buttons()
 	{

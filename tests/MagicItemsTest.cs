@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// E1 magic box and cards, E2 use and upgrade shows: the "magicBox" popup's MagicBox_Event, MagicItem
+// The magic box and cards, the use and upgrade shows: the "magicBox" popup's MagicBox_Event, MagicItem
 // with UseMagicItem, UpgradeMagicItem, Saebom and Stick, and the click lock.
 public class MagicItemsTest : GameTest
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// C1-C5: coupon, buy hearts, heart events, Kakao and the rewarded video test screen.
+// Coupon, buy hearts, heart events, Kakao and the rewarded video test screen.
 public class RewardsTest : GameTest
 {
 	Main main;

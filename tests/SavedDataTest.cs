@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// B1: PlayerPrefsManager keeps values plainly or, with security on, as AES256Cipher text; dataReset clears progress only.
+// PlayerPrefsManager keeps values plainly or, with security on, as AES256Cipher text; dataReset clears progress only.
 public class SavedDataTest : GameTest
 {
 	static PlayerPrefsManager prefs { get { return PlayerPrefsManager.Instance; } }

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A2-A7: the game's shell on the main scene the start builds: scenes, popups, clicks, title bar, purchases, sound and art.
+// The game's shell on the main scene the start builds: scenes, popups, clicks, title bar, purchases, sound and art.
 public class ShellTest : GameTest
 {
 	static PlayerPrefsManager prefs { get { return MonoSingleton<PlayerPrefsManager>.Instance; } }
@@ -30,7 +30,6 @@ public class ShellTest : GameTest
 
 	static new string text(GameObject d, string path) { return d.transform.Find("boxGroup/" + path).GetComponent<UILabel>().text; }
 
-	// A2
 	[Fact]
 	public void scenes_load_later_stack_up_and_go_back()
 	{
@@ -84,7 +83,6 @@ public class ShellTest : GameTest
 			UnityEngine.SceneManagement.SceneManager.loaded);
 	}
 
-	// A3
 	[Fact]
 	public void popups_stack_and_answer_their_callbacks()
 	{
@@ -145,7 +143,6 @@ public class ShellTest : GameTest
 		public override void OnRelease(GameObject gui) { got.Add("release " + gui.name); }
 	}
 
-	// A4
 	[Fact]
 	public void click_receiver_passes_clicks_to_its_screen()
 	{
@@ -185,7 +182,6 @@ public class ShellTest : GameTest
 		Assert.Equal(new Vector3(0.5f, -0.5f, 0), particle.transform.position);
 	}
 
-	// A5
 	[Fact]
 	public void title_bar_shows_hearts_and_pays_social_pages_once()
 	{
@@ -247,7 +243,6 @@ public class ShellTest : GameTest
 		frames(1);
 	}
 
-	// A6
 	[Fact]
 	public void purchases_and_offerwall_give_hearts()
 	{
@@ -287,7 +282,6 @@ public class ShellTest : GameTest
 		Assert.Equal("[1a2e45]You got 70 hearts![-]", text(note, "comment"));
 	}
 
-	// A7
 	[Fact]
 	public void sound_art_and_volumes()
 	{

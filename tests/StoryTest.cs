@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// F1-F4: the story map, an episode, the prologue and the tutorial, each built when its scene loads.
+// The story map, an episode, the prologue and the tutorial, each built when its scene loads.
 public class StoryTest : GameTest
 {
 	Main main;
