@@ -118,8 +118,8 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		}
 		// Key per ending, for example "<ENDING_TWITTER_POST>_2". If the reward was already claimed
 		// for this ending, the twitter button is hidden as soon as the scene is enabled.
-		string arg = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.ENDING_TWITTER_POST, mEndingMenNo).ToString();
-		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(arg))
+		string twitterPostKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.ENDING_TWITTER_POST, mEndingMenNo).ToString();
+		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(twitterPostKey))
 		{
 			SetButtons();
 		}
@@ -138,34 +138,34 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 	{
 		// Must run before playData. mIndex starts at 1, so row 0 of the list is never played.
 		mList_story = MonoSingleton<DataInfo>.Instance.getDialogTableList();
-		string empty = string.Empty;
+		string title = string.Empty;
 		if (mHappyEndingFlag)
 		{
 			switch (mEndingMenNo)
 			{
 			case 0:
-				empty = Localization.Get("TAERIM_HAPPY_END");
+				title = Localization.Get("TAERIM_HAPPY_END");
 				break;
 			case 1:
-				empty = Localization.Get("YEONGJO_HAPPY_END");
+				title = Localization.Get("YEONGJO_HAPPY_END");
 				break;
 			case 2:
-				empty = Localization.Get("UHA_HAPPY_END");
+				title = Localization.Get("UHA_HAPPY_END");
 				break;
 			}
 		}
 		else
 		{
-			empty = Localization.Get("NORMAL_END");
+			title = Localization.Get("NORMAL_END");
 		}
 		// This check runs after the happy/normal choice, so the hidden-story title overrides
 		// either one.
 		if (mEndingMenNo == 3)
 		{
-			empty = Localization.Get("HIDDEN_STORY_JAEHA");
+			title = Localization.Get("HIDDEN_STORY_JAEHA");
 		}
 		gObjTitleBar.transform.Find("title").Find("txt").GetComponent<UILabel>()
-			.text = empty;
+			.text = title;
 		playData();
 	}
 
@@ -214,8 +214,8 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			}
 			else
 			{
-				string arg = Localization.Get("TARO_WARNING_LINES");
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", arg);
+				string warningLines = Localization.Get("TARO_WARNING_LINES");
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", warningLines);
 			}
 		}
 		else if ("backStory".Equals(gui.name))
@@ -236,43 +236,43 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		}
 		else if ("twitter".Equals(gui.name))
 		{
-			string empty = string.Empty;
+			string lang = string.Empty;
 			// "KR" shares the "jp" share image. Any other language leaves the suffix empty, giving
 			// names such as "share_04_".
 			if ("KR".Equals(Localization.language) || "JP".Equals(Localization.language))
 			{
-				empty = "jp";
+				lang = "jp";
 			}
 			else if ("TW".Equals(Localization.language))
 			{
-				empty = "tw";
+				lang = "tw";
 			}
 			else if ("CH".Equals(Localization.language))
 			{
-				empty = "ch";
+				lang = "ch";
 			}
-			string empty2 = string.Empty;
-			string name = gObjIllust.transform.Find("illust").GetComponent<UI2DSprite>().sprite2D.name;
+			string imageName = string.Empty;
+			string illustName = gObjIllust.transform.Find("illust").GetComponent<UI2DSprite>().sprite2D.name;
 			// Only the four ending illustrations map to a share image. Any other sprite leaves
-			// empty2 empty before findShareImg is called.
-			if ("ending_illust_00".Equals(name))
+			// imageName empty before findShareImg is called.
+			if ("ending_illust_00".Equals(illustName))
 			{
-				empty2 = $"share_04_{empty}";
+				imageName = $"share_04_{lang}";
 			}
-			else if ("ending_illust_01".Equals(name))
+			else if ("ending_illust_01".Equals(illustName))
 			{
-				empty2 = $"share_05_{empty}";
+				imageName = $"share_05_{lang}";
 			}
-			else if ("ending_illust_02".Equals(name))
+			else if ("ending_illust_02".Equals(illustName))
 			{
-				empty2 = $"share_06_{empty}";
+				imageName = $"share_06_{lang}";
 			}
-			else if ("ending_illust_03".Equals(name))
+			else if ("ending_illust_03".Equals(illustName))
 			{
-				empty2 = $"share_07_{empty}";
+				imageName = $"share_07_{lang}";
 			}
-			Texture2D texture2D = MonoSingleton<Main>.Instance.findShareImg(empty2).texture;
-			Singleton<TwitterManager>.Instance.TwitterPostSend(GetTwitterMent(mEndingMenNo), texture2D);
+			Texture2D twitterImage = MonoSingleton<Main>.Instance.findShareImg(imageName).texture;
+			Singleton<TwitterManager>.Instance.TwitterPostSend(GetTwitterMent(mEndingMenNo), twitterImage);
 		}
 		else if ("illust".Equals(gui.name))
 		{
@@ -291,13 +291,13 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			}
 			else
 			{
-				int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE);
-				string arg = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.CHARM_SCORE, mEndingMenNo).ToString();
-				int prefsInt2 = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(arg);
+				int lookCharm = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE);
+				string charmKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.CHARM_SCORE, mEndingMenNo).ToString();
+				int charmScore = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(charmKey);
 				// Happy ending needs the sum to reach the threshold. For example, look 20 plus
 				// charm 65 gives 85, which passes if HAPPY_ENDING_POINT for this man is "80".
-				prefsInt2 += prefsInt;
-				mHappyEndingFlag = ((prefsInt2 >= int.Parse(MonoSingleton<Strings>.Instance.HAPPY_ENDING_POINT[mEndingMenNo])) ? true : false);
+				charmScore += lookCharm;
+				mHappyEndingFlag = charmScore >= int.Parse(MonoSingleton<Strings>.Instance.HAPPY_ENDING_POINT[mEndingMenNo]);
 			}
 		}
 		MonoSingleton<DataPaser>.Instance.getEndingData(mEndingMenNo, mHappyEndingFlag);
@@ -352,32 +352,32 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			if (mStory_data.ani != 7)
 			{
 				// Defaults to "kr" for languages not listed.
-				string arg = "kr";
+				string lang = "kr";
 				if ("KR".Equals(Localization.language))
 				{
-					arg = "kr";
+					lang = "kr";
 				}
 				else if ("JP".Equals(Localization.language))
 				{
-					arg = "jp";
+					lang = "jp";
 				}
 				else if ("TW".Equals(Localization.language))
 				{
-					arg = "tw";
+					lang = "tw";
 				}
 				else if ("CH".Equals(Localization.language))
 				{
-					arg = "ch";
+					lang = "ch";
 				}
 				if ("2_1_item1".Equals(mStory_data.symbol_img) || "2_1_item2".Equals(mStory_data.symbol_img) || "2_1_item3".Equals(mStory_data.symbol_img) || "2_1_item4".Equals(mStory_data.symbol_img))
 				{
-					string text = mStory_data.symbol_img;
+					string itemImg = mStory_data.symbol_img;
 					// Only items 2 to 4 have language-specific sprites; item1 is shared.
 					if ("2_1_item2".Equals(mStory_data.symbol_img) || "2_1_item3".Equals(mStory_data.symbol_img) || "2_1_item4".Equals(mStory_data.symbol_img))
 					{
-						text = $"{mStory_data.symbol_img}_{arg}";
+						itemImg = $"{mStory_data.symbol_img}_{lang}";
 					}
-					gObjSymbolImg1.GetComponent<UISprite>().spriteName = text;
+					gObjSymbolImg1.GetComponent<UISprite>().spriteName = itemImg;
 					gObjSymbolImg1.SetActive(true);
 					StartCoroutine(fadeIn(gObjSymbolImg1));
 				}
@@ -385,10 +385,10 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 				{
 					// Expects "xxx_yyy_N" with N ≥ 1. For example, "story_item_09" gives N = 9,
 					// which reads SYMBOL_IMG_BACKGROUND[8]. Any other shape throws.
-					int num = int.Parse(mStory_data.symbol_img.Split('_')[2]);
+					int itemNo = int.Parse(mStory_data.symbol_img.Split('_')[2]);
 					string spriteName = string.Empty;
-					int num2 = MonoSingleton<Strings>.Instance.SYMBOL_IMG_BACKGROUND[num - 1];
-					switch (num2)
+					int itemBackground = MonoSingleton<Strings>.Instance.SYMBOL_IMG_BACKGROUND[itemNo - 1];
+					switch (itemBackground)
 					{
 					case 1:
 						spriteName = "story_item_0_1";
@@ -404,12 +404,12 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 						break;
 					}
 					gObjSymbolImg2.GetComponent<UISprite>().spriteName = spriteName;
-					string text2 = mStory_data.symbol_img;
+					string itemImg = mStory_data.symbol_img;
 					if ("story_item_09".Equals(mStory_data.symbol_img))
 					{
-						text2 = $"story_item_09_{arg}";
+						itemImg = $"story_item_09_{lang}";
 					}
-					gObjSymbolImg2.transform.Find("img").GetComponent<UISprite>().spriteName = text2;
+					gObjSymbolImg2.transform.Find("img").GetComponent<UISprite>().spriteName = itemImg;
 					gObjSymbolImg2.SetActive(true);
 					StartCoroutine(fadeIn(gObjSymbolImg2));
 				}
@@ -445,15 +445,15 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		if (mStory_data.tag_type == 2 || mStory_data.tag_type == 3)
 		{
 			int prefsItemId = 21;
-			int num3 = 3;
+			int itemsLeft = 3;
 			int i;
 			for (i = 0; i < 3 && MonoSingleton<Main>.Instance.EquipItemCotains(i, prefsItemId); i++)
 			{
 				prefsItemId++;
-				num3--;
+				itemsLeft--;
 				// All three items are equipped, so the item-use popup opens instead of the magic
 				// box prompt: 3 for a dress row, 2 for a stick row.
-				if (num3 <= 0)
+				if (itemsLeft <= 0)
 				{
 					if (mStory_data.tag_type == 2)
 					{
@@ -471,9 +471,8 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			MonoSingleton<Main>.Instance.playSingleffect("e_usemagicbox");
 			gObjBtnNext.SetActive(false);
 			gObjMagicBox.transform.Find("right").gameObject.SetActive(true);
-			string text3 = string.Empty;
-			text3 = ((mStory_data.tag_type == 2) ? Localization.Get("MAGIC_DRESS_PLEASE") : ((mStory_data.tag_type == 3) ? Localization.Get("MAGIC_STICK_PLEASE") : text3));
-			gObjAlert.transform.Find("txt").GetComponent<UILabel>().text = text3;
+			string alert = (mStory_data.tag_type == 2) ? Localization.Get("MAGIC_DRESS_PLEASE") : ((mStory_data.tag_type == 3) ? Localization.Get("MAGIC_STICK_PLEASE") : string.Empty);
+			gObjAlert.transform.Find("txt").GetComponent<UILabel>().text = alert;
 			gObjAlert.SetActive(true);
 			StartCoroutine(fadeIn(gObjAlert));
 			// Repeats the box sound every 2 s until the MagicBox click cancels it. It is not
@@ -488,8 +487,8 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			gObjIllust.GetComponent<Animation>().Play("IllustOpen");
 			// Marks this ending's illustration as seen, under a key per ending such as
 			// "<ENDING_ILLUST>_0".
-			string arg2 = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.ENDING_ILLUST, mEndingMenNo).ToString();
-			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(arg2, true);
+			string illustKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.ENDING_ILLUST, mEndingMenNo).ToString();
+			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(illustKey, true);
 		}
 		else
 		{
@@ -533,59 +532,58 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		{
 			return;
 		}
-		string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("Skill{0}", story_data.skill_no).ToString();
-		GameObject prefabRes = MonoSingleton<ResourceManager>.Instance.GetPrefabRes("Skill", text);
+		string skillName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("Skill{0}", story_data.skill_no).ToString();
+		GameObject prefabRes = MonoSingleton<ResourceManager>.Instance.GetPrefabRes("Skill", skillName);
 		// Skill0 is created once and kept under the panel without locking clicks. Other skills
 		// lock clicks and are created anew each time, which presumably has the prefab release the
 		// lock when done.
 		if (story_data.skill_no == 0)
 		{
-			if (!(gObjSkillPanel.transform.Find(text) != null))
+			if (gObjSkillPanel.transform.Find(skillName) == null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(prefabRes) as GameObject;
-				gameObject.name = text;
-				gameObject.transform.parent = gObjSkillPanel.transform;
-				gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+				GameObject skillObj = UnityEngine.Object.Instantiate(prefabRes) as GameObject;
+				skillObj.name = skillName;
+				skillObj.transform.parent = gObjSkillPanel.transform;
+				skillObj.transform.localPosition = new Vector3(0f, 0f, 0f);
+				skillObj.transform.localScale = new Vector3(1f, 1f, 1f);
 			}
 		}
 		else
 		{
 			Main.mBtnClickOff = true;
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(prefabRes) as GameObject;
-			gameObject2.name = text;
-			gameObject2.transform.parent = gObjSkillPanel.transform;
-			gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
-			gameObject2.transform.localScale = new Vector3(1f, 1f, 1f);
-			string anim = string.Empty;
+			GameObject skillObj = UnityEngine.Object.Instantiate(prefabRes) as GameObject;
+			skillObj.name = skillName;
+			skillObj.transform.parent = gObjSkillPanel.transform;
+			skillObj.transform.localPosition = new Vector3(0f, 0f, 0f);
+			skillObj.transform.localScale = new Vector3(1f, 1f, 1f);
 			// The capybara character uses the "_1" variant of the skill animation.
-			anim = ((!Localization.Get("AB_CAPY").Equals(story_data.character)) ? MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("Skill{0}", story_data.skill_no).ToString() : MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("Skill{0}_1", story_data.skill_no).ToString());
-			gameObject2.GetComponent<Animation>().Play(anim);
+			string anim = (!Localization.Get("AB_CAPY").Equals(story_data.character)) ? MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("Skill{0}", story_data.skill_no).ToString() : MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("Skill{0}_1", story_data.skill_no).ToString();
+			skillObj.GetComponent<Animation>().Play(anim);
 		}
 	}
 
 	private void openMenObj(string name)
 	{
-		int num = -1;
+		int menNo = -1;
 		if (Localization.Get("TEARIM").Equals(name))
 		{
-			num = 0;
+			menNo = 0;
 		}
 		else if (Localization.Get("YEONGJO").Equals(name))
 		{
-			num = 1;
+			menNo = 1;
 		}
 		else if (Localization.Get("UHA").Equals(name))
 		{
-			num = 2;
+			menNo = 2;
 		}
 		else if (Localization.Get("JAEMIN").Equals(name) || Localization.Get("JAEHA").Equals(name))
 		{
-			num = 3;
+			menNo = 3;
 		}
 		for (int i = 0; i < gObjMens.Length; i++)
 		{
-			if (num == i)
+			if (menNo == i)
 			{
 				gObjMens[i].SetActive(true);
 			}
@@ -764,84 +762,84 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 	public void setCharacter(DialogTable story_data)
 	{
 		defaultCharacterOff();
-		GameObject gameObject = findCharacter(story_data);
-		if (gameObject != null)
+		GameObject charObj = findCharacter(story_data);
+		if (charObj != null)
 		{
 			int ani = story_data.ani;
 			if (ani != 5 && ani != 6)
 			{
 				Vector3 localPosition = setChrPos(story_data);
-				if ("Taro".Equals(gameObject.name))
+				if ("Taro".Equals(charObj.name))
 				{
-					gameObject.transform.Find("Taro").localPosition = localPosition;
+					charObj.transform.Find("Taro").localPosition = localPosition;
 				}
 				else
 				{
-					gameObject.transform.localPosition = localPosition;
+					charObj.transform.localPosition = localPosition;
 				}
 			}
 		}
-		string text = story_data.face_0;
-		if (gameObject != null && !string.Empty.Equals(story_data.character))
+		string faceName = story_data.face_0;
+		if (charObj != null && !string.Empty.Equals(story_data.character))
 		{
 			if (Localization.Get("SAEBOM").Equals(story_data.character))
 			{
-				saebomLookChange(text);
+				saebomLookChange(faceName);
 			}
 			else if (Localization.Get("TEARIM").Equals(story_data.character) || Localization.Get("YEONGJO").Equals(story_data.character) || Localization.Get("UHA").Equals(story_data.character))
 			{
 				// Face names look like "x_N". N == 1 uses the animated face object; anything else
 				// is a static sprite name. No underscore throws.
-				int num = int.Parse(text.Split('_')[1]);
-				if (num == 1)
+				int faceNo = int.Parse(faceName.Split('_')[1]);
+				if (faceNo == 1)
 				{
-					gameObject.transform.Find("face").gameObject.SetActive(false);
-					gameObject.transform.Find("face_ani").gameObject.SetActive(true);
+					charObj.transform.Find("face").gameObject.SetActive(false);
+					charObj.transform.Find("face_ani").gameObject.SetActive(true);
 				}
 				else
 				{
-					gameObject.transform.Find("face").gameObject.SetActive(true);
-					gameObject.transform.Find("face_ani").gameObject.SetActive(false);
-					gameObject.transform.Find("face").GetComponent<UISprite>().spriteName = text;
+					charObj.transform.Find("face").gameObject.SetActive(true);
+					charObj.transform.Find("face_ani").gameObject.SetActive(false);
+					charObj.transform.Find("face").GetComponent<UISprite>().spriteName = faceName;
 				}
 			}
 			else if (Localization.Get("JAEMIN").Equals(story_data.character) || Localization.Get("JAEHA").Equals(story_data.character))
 			{
 				if (Localization.Get("JAEMIN").Equals(story_data.character))
 				{
-					gameObject.transform.Find("face").gameObject.SetActive(true);
-					gameObject.transform.Find("face_ani").gameObject.SetActive(false);
-					gameObject.transform.Find("face").GetComponent<UISprite>().spriteName = text;
+					charObj.transform.Find("face").gameObject.SetActive(true);
+					charObj.transform.Find("face_ani").gameObject.SetActive(false);
+					charObj.transform.Find("face").GetComponent<UISprite>().spriteName = faceName;
 					// Jaemin and Jaeha share gObjMens[3], so the body sprite is set every time to
 					// tell them apart.
-					gameObject.transform.Find("body").GetComponent<UISprite>().spriteName = "b4_body";
+					charObj.transform.Find("body").GetComponent<UISprite>().spriteName = "b4_body";
 				}
 				else if (Localization.Get("JAEHA").Equals(story_data.character))
 				{
-					int num2 = int.Parse(text.Split('_')[1]);
-					if (num2 == 1)
+					int faceNo = int.Parse(faceName.Split('_')[1]);
+					if (faceNo == 1)
 					{
-						gameObject.transform.Find("face").gameObject.SetActive(false);
-						gameObject.transform.Find("face_ani").gameObject.SetActive(true);
+						charObj.transform.Find("face").gameObject.SetActive(false);
+						charObj.transform.Find("face_ani").gameObject.SetActive(true);
 					}
 					else
 					{
-						gameObject.transform.Find("face").gameObject.SetActive(true);
-						gameObject.transform.Find("face_ani").gameObject.SetActive(false);
-						gameObject.transform.Find("face").GetComponent<UISprite>().spriteName = text;
+						charObj.transform.Find("face").gameObject.SetActive(true);
+						charObj.transform.Find("face_ani").gameObject.SetActive(false);
+						charObj.transform.Find("face").GetComponent<UISprite>().spriteName = faceName;
 					}
-					gameObject.transform.Find("body").GetComponent<UISprite>().spriteName = "b5_body";
+					charObj.transform.Find("body").GetComponent<UISprite>().spriteName = "b5_body";
 				}
 			}
 			else if (Localization.Get("TARO").Equals(story_data.character))
 			{
-				taroLookChange(text);
+				taroLookChange(faceName);
 			}
 			else
 			{
-				gameObject.GetComponent<UISprite>().spriteName = text;
+				charObj.GetComponent<UISprite>().spriteName = faceName;
 			}
-			gameObject.SetActive(true);
+			charObj.SetActive(true);
 		}
 	}
 
@@ -872,85 +870,85 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 
 	private void saebomLookChange(string faceName)
 	{
-		int num = -1;
+		int hair = -1;
 		string dressName = null;
 		string accessoryName = null;
-		int num2 = -1;
-		int num3 = -1;
+		int fashion = -1;
+		int accessory = -1;
 		// Each of three GIRL_ITEM_ON slots stores an item id. 1/4/7 are looks 0-2 and 21 is look
 		// 3; 2/5/8 are dresses 1-3 and 22 is dress 4; 3/6/9 are accessories 0-2 and 23 is
 		// accessory 3. -1 means not worn and becomes null for the dress and accessory.
 		for (int i = 0; i < 3; i++)
 		{
-			string text = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, i).ToString();
-			int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(text);
-			switch (prefsInt)
+			string itemOnKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, i).ToString();
+			int onItemNo = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(itemOnKey);
+			switch (onItemNo)
 			{
 			case 1:
 			case 4:
 			case 7:
-				if (prefsInt == 1)
+				if (onItemNo == 1)
 				{
-					num = 0;
+					hair = 0;
 				}
-				else if (prefsInt == 4)
+				else if (onItemNo == 4)
 				{
-					num = 1;
+					hair = 1;
 				}
-				else if (prefsInt == 7)
+				else if (onItemNo == 7)
 				{
-					num = 2;
+					hair = 2;
 				}
 				continue;
 			case 2:
 			case 5:
 			case 8:
-				if (prefsInt == 2)
+				if (onItemNo == 2)
 				{
-					num2 = 1;
+					fashion = 1;
 				}
-				else if (prefsInt == 5)
+				else if (onItemNo == 5)
 				{
-					num2 = 2;
+					fashion = 2;
 				}
-				else if (prefsInt == 8)
+				else if (onItemNo == 8)
 				{
-					num2 = 3;
+					fashion = 3;
 				}
 				continue;
 			case 3:
 			case 6:
 			case 9:
-				if (prefsInt == 3)
+				if (onItemNo == 3)
 				{
-					num3 = 0;
+					accessory = 0;
 				}
-				else if (prefsInt == 6)
+				else if (onItemNo == 6)
 				{
-					num3 = 1;
+					accessory = 1;
 				}
-				else if (prefsInt == 9)
+				else if (onItemNo == 9)
 				{
-					num3 = 2;
+					accessory = 2;
 				}
 				continue;
 			}
-			if (prefsInt.Equals(21))
+			if (onItemNo.Equals(21))
 			{
-				num = 3;
+				hair = 3;
 			}
-			else if (prefsInt.Equals(22))
+			else if (onItemNo.Equals(22))
 			{
-				num2 = 4;
+				fashion = 4;
 			}
-			else if (prefsInt.Equals(23))
+			else if (onItemNo.Equals(23))
 			{
-				num3 = 3;
+				accessory = 3;
 			}
 		}
-		dressName = ((num2 < 0) ? null : MonoSingleton<ImgDatas>.Instance.GIRL_CLOTHES[num2]);
-		accessoryName = ((num3 >= 0) ? MonoSingleton<ImgDatas>.Instance.GIRL_ACCESSORY[num3] : null);
-		gObjSaebom.GetComponent<Saebom>().characterSetting(faceName, num, dressName, accessoryName);
+		dressName = ((fashion < 0) ? null : MonoSingleton<ImgDatas>.Instance.GIRL_CLOTHES[fashion]);
+		accessoryName = ((accessory >= 0) ? MonoSingleton<ImgDatas>.Instance.GIRL_ACCESSORY[accessory] : null);
+		gObjSaebom.GetComponent<Saebom>().characterSetting(faceName, hair, dressName, accessoryName);
 	}
 
 	private void taroLookChange(string faceName)
@@ -1101,24 +1099,24 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 
 	private string GetTwitterMent(int _num)
 	{
-		string arg = string.Empty;
-		arg = Localization.Get("REVIEW-AND-URL");
+		string ment = Localization.Get("REVIEW-AND-URL");
+
 		// Ending numbers without their own text return an empty message.
 		if (_num.Equals(0))
 		{
-			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("HATAERIM_ENDING_TWITTER_MENT"), arg).ToString();
+			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("HATAERIM_ENDING_TWITTER_MENT"), ment).ToString();
 		}
 		if (_num.Equals(1))
 		{
-			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("SEOYEONGJO_ENDING_TWITTER_MENT"), arg).ToString();
+			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("SEOYEONGJO_ENDING_TWITTER_MENT"), ment).ToString();
 		}
 		if (_num.Equals(2))
 		{
-			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("LEEUHA_ENDING_TWITTER_MENT"), arg).ToString();
+			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("LEEUHA_ENDING_TWITTER_MENT"), ment).ToString();
 		}
 		if (_num.Equals(3))
 		{
-			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("LEEJAEHA_ENDING_TWITTER_MENT"), arg).ToString();
+			return MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat(Localization.Get("LEEJAEHA_ENDING_TWITTER_MENT"), ment).ToString();
 		}
 		return string.Empty;
 	}
@@ -1128,81 +1126,79 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		if (isSuccess)
 		{
 			int endingNo = mEndingMenNo;
-			string arg = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.ENDING_TWITTER_POST, endingNo).ToString();
+			string twitterPostKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.ENDING_TWITTER_POST, endingNo).ToString();
 			// The 300 heart reward is granted once per ending. Later successful posts only show a
 			// notice.
-			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(arg))
+			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(twitterPostKey))
 			{
 				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(300);
 				MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
-				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(arg, true);
+				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(twitterPostKey, true);
 				string format = $"[1a2e45]{Localization.Get("GET_HEART")}[-]";
-				string arg2 = string.Format(format, 300);
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", arg2);
+				string lines = string.Format(format, 300);
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 				SetButtons();
 			}
 			else
 			{
-				string text = $"[1a2e45]{Localization.Get("GET_HEART_FAIL")}[-]";
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", text);
+				string lines = $"[1a2e45]{Localization.Get("GET_HEART_FAIL")}[-]";
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 			}
 		}
 	}
 
 	private void SetButtons()
 	{
-		GameObject gameObject = gObjButtomBtn.transform.Find("twitter").gameObject;
-		GameObject gameObject2 = gObjButtomBtn.transform.Find("save").gameObject;
-		gameObject.SetActive(false);
+		GameObject twitter = gObjButtomBtn.transform.Find("twitter").gameObject;
+		GameObject save = gObjButtomBtn.transform.Find("save").gameObject;
+		twitter.SetActive(false);
 		// With twitter hidden, save takes its place.
-		gameObject2.transform.localPosition = gameObject.transform.localPosition;
+		save.transform.localPosition = twitter.transform.localPosition;
 	}
 
 	private void ScreenshotSaved(string path)
 	{
-		string empty = string.Empty;
-		string text = path;
+		string lines = string.Empty;
 		// "DENIED" and "TIMEOUT" count as failures; any other value, null included, is treated as
 		// a successful save.
-		if (text != null)
+		if (path != null)
 		{
-			if (text == "DENIED")
+			if (path == "DENIED")
 			{
-				empty = Localization.Get("ILLUST_SAVE_FAIL_LINES");
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", empty);
+				lines = Localization.Get("ILLUST_SAVE_FAIL_LINES");
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 				return;
 			}
-			if (text == "TIMEOUT")
+			if (path == "TIMEOUT")
 			{
-				empty = Localization.Get("ILLUST_SAVE_FAIL_LINES");
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", empty);
+				lines = Localization.Get("ILLUST_SAVE_FAIL_LINES");
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 				return;
 			}
 		}
-		empty = Localization.Get("ILLUST_SAVE_LINES");
-		tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", empty);
+		lines = Localization.Get("ILLUST_SAVE_LINES");
+		tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 	}
 
 	private void ImageSaved(string path)
 	{
-		string empty = string.Empty;
-		string text = path;
-		if (text != null)
+		string lines = string.Empty;
+		if (path != null)
 		{
-			if (text == "DENIED")
+			if (path == "DENIED")
 			{
-				empty = Localization.Get("ILLUST_SAVE_FAIL_LINES");
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", empty);
+				lines = Localization.Get("ILLUST_SAVE_FAIL_LINES");
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 				return;
 			}
-			if (text == "TIMEOUT")
+			if (path == "TIMEOUT")
 			{
-				empty = Localization.Get("ILLUST_SAVE_FAIL_LINES");
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", empty);
+				lines = Localization.Get("ILLUST_SAVE_FAIL_LINES");
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 				return;
 			}
 		}
-		empty = Localization.Get("ILLUST_SAVE_LINES");
-		tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", empty);
+		lines = Localization.Get("ILLUST_SAVE_LINES");
+		tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", lines);
 	}
 }
