@@ -90,20 +90,20 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		{
 			// The magic test for episodes 5, 9 and 13 is entered every time home opens until its
 			// "MAGIC_TEST_<episode>" flag is set. That flag is not set here.
-			string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.MAGIC_TEST, this.mEpisodeNo).ToString();
-			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(key))
+			string magicTestKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.MAGIC_TEST, this.mEpisodeNo).ToString();
+			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(magicTestKey))
 			{
 				MonoSingleton<Main>.Instance.onNextScene(Main.SCENELIST.scene_magic_test, true, 0.5f);
 			}
 		}
 		else if (this.mEpisodeNo == 8 || this.mEpisodeNo == 14 || this.mEpisodeNo == 18)
 		{
-			string key2 = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.CHARM_CHECK, this.mEpisodeNo).ToString();
-			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(key2))
+			string charmCheckKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.CHARM_CHECK, this.mEpisodeNo).ToString();
+			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(charmCheckKey))
 			{
 				// The charm check flag is set before the scene change, so the charm scene is shown
 				// only once per episode.
-				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(key2, true);
+				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(charmCheckKey, true);
 				MonoSingleton<Main>.Instance.onNextScene(Main.SCENELIST.scene_charm, false, 0.5f);
 			}
 			else
@@ -134,12 +134,12 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		}
 		else if (this.mEpisodeNo == 3 || this.mEpisodeNo == 6 || this.mEpisodeNo == 11 || this.mEpisodeNo == 16)
 		{
-			string key3 = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.MIDDLEAD_KEY, this.mEpisodeNo).ToString();
-			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(key3))
+			string middleAdKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.MIDDLEAD_KEY, this.mEpisodeNo).ToString();
+			if (!MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(middleAdKey))
 			{
 				// The mid-episode ad is marked as shown before it plays, so it appears only once
 				// per episode. DelayCheck then opens the package popup a second after.
-				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(key3, true);
+				MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(middleAdKey, true);
 				Day7ADLib.Instance.ShowADMid(Day7ADLib.AniType.none);
 				base.StartCoroutine(this.DelayCheck());
 			}
@@ -159,7 +159,7 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		{
 			// mStartPopupFlag is static: the first home visit of a run shows the package offer (or
 			// the package2 offer if the package one was already seen today). Later visits go
-			// through the per-episode rules in OpenPackagePupup.
+			// through the per-episode rules in OpenPackagePopup.
 			if (!Home_Event.mStartPopupFlag)
 			{
 				Home_Event.mStartPopupFlag = true;
@@ -177,20 +177,20 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			}
 			else
 			{
-				this.OpenPackagePupup();
+				this.OpenPackagePopup();
 			}
 		}
 		else
 		{
-			this.OpenPackagePupup();
+			this.OpenPackagePopup();
 		}
 	}
-	private void OpenPackagePupup()
+	private void OpenPackagePopup()
 	{
 		// Package popups after the first visit are offered only on these episode numbers.
 		if (this.mEpisodeNo == 1 || this.mEpisodeNo == 2 || this.mEpisodeNo == 4 || this.mEpisodeNo == 6 || this.mEpisodeNo == 8 || this.mEpisodeNo == 10 || this.mEpisodeNo == 12 || this.mEpisodeNo == 14 || this.mEpisodeNo == 16)
 		{
-			this.PacKagePopupTodayOpen(false, this.mEpisodeNo);
+			this.PackagePopupTodayOpen(false, this.mEpisodeNo);
 		}
 	}
 	public void ViewPackageBtn()
@@ -210,53 +210,52 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	}
 	private void setDateStartUI()
 	{
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.EPISODE_NO);
-		int num = 0;
-		int num2 = 0;
-		switch (prefsInt)
+		int episodeNo = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.EPISODE_NO);
+		int menNo = 0;
+		int dateItemRow = 0;
+		switch (episodeNo)
 		{
 		case 4:
-			num = 0;
-			num2 = 0;
+			menNo = 0;
+			dateItemRow = 0;
 			break;
 		case 8:
-			num = 1;
-			num2 = 2;
+			menNo = 1;
+			dateItemRow = 2;
 			break;
 		case 14:
-			num = 2;
-			num2 = 4;
+			menNo = 2;
+			dateItemRow = 4;
 			break;
 		}
 		// Reads the item number worn in each of the three girl slots (hair, clothes, accessory).
 		// The keys are "GIRL_ITEM_ON_0" to "_2" on the manager's prefix.
-		int[] array = new int[3];
+		int[] itemsOn = new int[3];
 		for (int i = 0; i < 3; i++)
 		{
 			string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, i).ToString();
-			int num3 = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(key);
-			array[i] = num3;
+			itemsOn[i] = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(key);
 		}
-		int num4 = 0;
-		// num2 picks the row of DATE_ITEM_NO for this date episode: episode 4 uses row 0, 8 uses
+		int matchCount = 0;
+		// dateItemRow picks the row of DATE_ITEM_NO for this date episode: episode 4 uses row 0, 8 uses
 		// row 2 and 14 uses row 4. Any other episode falls back to row 0 and tab 1.
-		int[] array2 = MonoSingleton<Strings>.Instance.DATE_ITEM_NO[num2];
+		int[] dateItems = MonoSingleton<Strings>.Instance.DATE_ITEM_NO[dateItemRow];
 		// Counts how many of the three worn girl slots hold an item listed for this date. A row
 		// value that appears twice is counted twice, and an empty slot (0) matches only if the row
 		// contains 0.
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < itemsOn.Length; j++)
 		{
-			for (int k = 0; k < array2.Length; k++)
+			for (int k = 0; k < dateItems.Length; k++)
 			{
-				if (array[j] == array2[k])
+				if (itemsOn[j] == dateItems[k])
 				{
-					num4++;
+					matchCount++;
 				}
 			}
 		}
 		// Two or more matching worn items unlock the "date_o" button. For example, wearing the
 		// listed hair and clothes but some other accessory gives a count of 2, which unlocks it.
-		if (num4 >= 2)
+		if (matchCount >= 2)
 		{
 			this.gObjDateO.transform.Find("lock").gameObject.SetActive(false);
 		}
@@ -267,16 +266,16 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		this.gObjStarBalloon.SetActive(false);
 		this.gObjTipBalloon.SetActive(true);
 		this.gObjTab2.SetActive(false);
-		// During a date start, only the man tab at index num stays visible. mTabNo is 1-based, so
-		// it is set to num + 1 to match that tab.
+		// During a date start, only the man tab at index menNo stays visible. mTabNo is 1-based, so
+		// it is set to menNo + 1 to match that tab.
 		for (int l = 0; l < this.gObjMenSelectTab.Length; l++)
 		{
-			if (l != num)
+			if (l != menNo)
 			{
 				this.gObjMenSelectTab[l].SetActive(false);
 			}
 		}
-		this.mTabNo = num + 1;
+		this.mTabNo = menNo + 1;
 		this.setTabItemData(this.mTabNo);
 	}
 	private void setBackground(int type)
@@ -343,14 +342,14 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			{
 				// ENDING_MEN below 0, or never saved, means no ending man is chosen yet. The ending panel is opened
 				// instead of the ending scene.
-				int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.ENDING_MEN);
-				if (prefsInt < 0 || !MonoSingleton<PlayerPrefsManager>.Instance.hasPrefsKey(MonoSingleton<PlayerPrefsManager>.Instance.ENDING_MEN))
+				int endingMen = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.ENDING_MEN);
+				if (endingMen < 0 || !MonoSingleton<PlayerPrefsManager>.Instance.hasPrefsKey(MonoSingleton<PlayerPrefsManager>.Instance.ENDING_MEN))
 				{
 					base.StartCoroutine(this.onOffPanel(1));
 				}
 				else
 				{
-					Ending_Event.mEndingMenNo = prefsInt;
+					Ending_Event.mEndingMenNo = endingMen;
 					MonoSingleton<Main>.Instance.onNextScene(Main.SCENELIST.scene_ending, true, 0.5f);
 				}
 			}
@@ -395,24 +394,24 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			// items are "<name>_<slot>", where field 1 is slot 0 to 3 and 3 is the set.
 			if (gui.transform.parent.parent.name.IndexOf("taro_item_") >= 0)
 			{
-				int num = int.Parse(gui.transform.parent.parent.name.Split(new char[]
+				int itemNo = int.Parse(gui.transform.parent.parent.name.Split(new char[]
 				{
 					'_'
 				})[2]);
-				string text = gui.transform.parent.parent.Find("name").GetComponent<UILabel>().text;
-				this.twitterWindow.GetComponent<TwitterToItemBuy>().SetPostData(text, TwitterToItemBuy.EItemType.single, "+0");
-				this.buyTaroItem(num);
+				string itemName = gui.transform.parent.parent.Find("name").GetComponent<UILabel>().text;
+				this.twitterWindow.GetComponent<TwitterToItemBuy>().SetPostData(itemName, TwitterToItemBuy.EItemType.single, "+0");
+				this.buyTaroItem(itemNo);
 			}
 			else
 			{
-				int num2 = int.Parse(gui.transform.parent.parent.name.Split(new char[]
+				int slot = int.Parse(gui.transform.parent.parent.name.Split(new char[]
 				{
 					'_'
 				})[1]);
-				string text2 = gui.transform.parent.parent.Find("name").GetComponent<UILabel>().text;
+				string itemName = gui.transform.parent.parent.Find("name").GetComponent<UILabel>().text;
 				TwitterToItemBuy.EItemType itemType = TwitterToItemBuy.EItemType.single;
 				string heart = gui.transform.parent.parent.Find("charm").GetComponentInChildren<UILabel>().text;
-				if (num2 == 3)
+				if (slot == 3)
 				{
 					// The set cannot be bought once any single piece of the current tab is owned.
 					if (this.checkSetItem())
@@ -423,8 +422,8 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 					}
 					itemType = TwitterToItemBuy.EItemType.@set;
 				}
-				this.twitterWindow.GetComponent<TwitterToItemBuy>().SetPostData(text2, itemType, heart);
-				this.buyItem(num2);
+				this.twitterWindow.GetComponent<TwitterToItemBuy>().SetPostData(itemName, itemType, heart);
+				this.buyItem(slot);
 			}
 			return;
 		}
@@ -432,22 +431,22 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		{
 			if (gui.transform.parent.parent.name.IndexOf("taro_item_") >= 0)
 			{
-				int num3 = int.Parse(gui.transform.parent.parent.name.Split(new char[]
+				int itemNo = int.Parse(gui.transform.parent.parent.name.Split(new char[]
 				{
 					'_'
 				})[2]);
-				this.equipTaroItem(num3);
+				this.equipTaroItem(itemNo);
 			}
 			else
 			{
-				int num4 = int.Parse(gui.transform.parent.parent.name.Split(new char[]
+				int slot = int.Parse(gui.transform.parent.parent.name.Split(new char[]
 				{
 					'_'
 				})[1]);
 				// GIRL_ITEM_NO holds strings, one row per tab and one column per slot, so the worn
 				// value saved is the parsed item number, not the slot.
-				int itemNo = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_NO[this.mTabNo - 1][num4]);
-				this.equipItem(num4, itemNo);
+				int itemNo = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_NO[this.mTabNo - 1][slot]);
+				this.equipItem(slot, itemNo);
 			}
 			return;
 		}
@@ -455,25 +454,25 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		{
 			if (gui.transform.parent.parent.name.IndexOf("taro_item_") >= 0)
 			{
-				int num5 = int.Parse(gui.transform.parent.parent.name.Split(new char[]
+				int itemNo = int.Parse(gui.transform.parent.parent.name.Split(new char[]
 				{
 					'_'
 				})[2]);
-				this.stripTaroItem(num5);
+				this.stripTaroItem(itemNo);
 			}
 			else
 			{
-				int num6 = int.Parse(gui.transform.parent.parent.name.Split(new char[]
+				int slot = int.Parse(gui.transform.parent.parent.name.Split(new char[]
 				{
 					'_'
 				})[1]);
-				this.stripItem(num6);
+				this.stripItem(slot);
 			}
 			return;
 		}
 		if ("StarBalloonBtn".Equals(gui.name))
 		{
-			base.StartCoroutine(this.taroTipBallon());
+			base.StartCoroutine(this.taroTipBalloon());
 			return;
 		}
 		if ("date_o".Equals(gui.name))
@@ -536,7 +535,7 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		base.StartCoroutine(MonoSingleton<Main>.Instance.onFadeOut(null));
 		yield break;
 	}
-	private IEnumerator taroTipBallon()
+	private IEnumerator taroTipBalloon()
 	{
 		this.gObjStarBalloon.SetActive(false);
 		this.gObjTipBalloon.SetActive(true);
@@ -560,7 +559,7 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	private IEnumerator DelayCheck()
 	{
 		yield return new WaitForSeconds(1f);
-		this.OpenPackagePupup();
+		this.OpenPackagePopup();
 		yield break;
 	}
 	public IEnumerator onOffPanel(int param)
@@ -585,10 +584,11 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	}
 	private void checkCharmHeart()
 	{
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE);
+		int lookCharm = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE);
 		// Maps the stored charm score onto the slider's 0..1 range with 300 as the full bar; the
 		// "* 100f / 100f" cancels out, so 150 gives 0.5. Scores above 300 give values over 1.
-		float value = (float)prefsInt / 300f * 100f / 100f;
+		float value = lookCharm / 300f * 100f / 100f;
+
 		this.uSliderCharm.value = value;
 	}
 	private bool checkSetItem()
@@ -608,26 +608,26 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	}
 	private void setTabItemData(int selectNo)
 	{
-		string text = "character_hair";
-		string text2 = "character_clothes";
-		string text3 = "character_acc";
-		string str = "character_pack";
+		string hairImg = "character_hair";
+		string clothesImg = "character_clothes";
+		string accImg = "character_acc";
+		string packImg = "character_pack";
 		for (int i = 0; i < this.tabItems.Length; i++)
 		{
 			string spriteName = string.Empty;
 			switch (i)
 			{
 			case 0:
-				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", text, selectNo).ToString();
+				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", hairImg, selectNo).ToString();
 				break;
 			case 1:
-				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", text2, selectNo).ToString();
+				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", clothesImg, selectNo).ToString();
 				break;
 			case 2:
-				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", text3, selectNo).ToString();
+				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", accImg, selectNo).ToString();
 				break;
 			case 3:
-				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", str, selectNo).ToString();
+				spriteName = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", packImg, selectNo).ToString();
 				break;
 			}
 			this.tabItems[i].transform.Find("item").GetComponent<UISprite>().spriteName = spriteName;
@@ -635,18 +635,18 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			this.tabItems[i].transform.Find("btn").Find("buy").Find("txt").GetComponent<UILabel>().text = MonoSingleton<Strings>.Instance.GIRL_ITEM_GOLD[selectNo - 1][i];
 			if (i < 3)
 			{
-				int num = int.Parse(this.tabItems[i].name.Split(new char[]
+				int slot = int.Parse(this.tabItems[i].name.Split(new char[]
 				{
 					'_'
 				})[1]);
-				int num2 = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_NO[selectNo - 1][num]);
-				string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}_{2}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM, num, num2).ToString();
+				int itemNo = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_NO[selectNo - 1][slot]);
+				string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}_{2}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM, slot, itemNo).ToString();
 				if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(key))
 				{
-					string key2 = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, num).ToString();
+					string itemOnKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, slot).ToString();
 					// An item that is owned but not worn shows "put_on"; an owned and worn item
 					// shows "strip"; an item not owned shows "buy".
-					if (num2 == MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(key2))
+					if (itemNo == MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(itemOnKey))
 					{
 						this.viewItemOnOff(this.tabItems[i], false, false, true);
 					}
@@ -664,14 +664,14 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	}
 	private void setTaroItemData()
 	{
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM_ON);
+		int taroItemOn = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM_ON);
 		for (int i = 0; i < this.tabTaroItems.Length; i++)
 		{
 			this.tabTaroItems[i].transform.Find("btn").Find("buy").Find("txt").GetComponent<UILabel>().text = MonoSingleton<Strings>.Instance.TARO_ITEM_GOLD[i];
 			string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM, i + 1).ToString();
 			if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(key))
 			{
-				if (prefsInt == i + 1)
+				if (taroItemOn == i + 1)
 				{
 					this.viewItemOnOff(this.tabTaroItems[i], false, false, true);
 				}
@@ -694,15 +694,15 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	}
 	private void buyTaroItem(int itemNo)
 	{
-		int num = int.Parse(MonoSingleton<Strings>.Instance.TARO_ITEM_GOLD[itemNo - 1]);
-		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsGold() < num)
+		int gold = int.Parse(MonoSingleton<Strings>.Instance.TARO_ITEM_GOLD[itemNo - 1]);
+		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsGold() < gold)
 		{
 			string line_str = Localization.Get("HEART_WANT_LINES", true);
 			tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", line_str, new Popup.CALLBACK(MonoSingleton<Main>.Instance.goldFailOpenOfferwall), null, true);
 			return;
 		}
 		// setPrefsGold is called with a negative amount here, so it acts as an add of the delta.
-		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(-num);
+		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(-gold);
 		MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
 		string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM, itemNo).ToString();
 		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(key, true);
@@ -713,8 +713,8 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	}
 	private void buyItem(int itemType)
 	{
-		int num = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_GOLD[this.mTabNo - 1][itemType]);
-		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsGold() < num)
+		int gold = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_GOLD[this.mTabNo - 1][itemType]);
+		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsGold() < gold)
 		{
 			if (Day7ADLib.Instance.isUseDay7Ad())
 			{
@@ -728,7 +728,7 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			}
 			return;
 		}
-		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(-num);
+		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsGold(-gold);
 		MonoSingleton<Main>.Instance.titleBar.GetComponent<TitleView>().viewGoldUI();
 		// Buying the set pays the set price once, then marks and equips each of the three pieces.
 		// Each piece adds its own charm bonus, giving 30 + 50 + 20 = 100 in total.
@@ -736,40 +736,40 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		{
 			for (int i = 0; i < 3; i++)
 			{
-				this.bindBuyItme(i);
+				this.bindBuyItem(i);
 			}
 			Day7OfferwallAds.Instance.SendRetention(MonoSingleton<StringDatas>.Instance.GIRL_ITEM_NAME[this.mTabNo - 1][3]);
 		}
 		else
 		{
-			this.bindBuyItme(itemType);
+			this.bindBuyItem(itemType);
 		}
 	}
-	private void bindBuyItme(int itemType)
+	private void bindBuyItem(int itemType)
 	{
-		int num = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_NO[this.mTabNo - 1][itemType]);
-		string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}_{2}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM, itemType, num).ToString();
+		int itemNo = int.Parse(MonoSingleton<Strings>.Instance.GIRL_ITEM_NO[this.mTabNo - 1][itemType]);
+		string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}_{2}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM, itemType, itemNo).ToString();
 		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(key, true);
 		Day7OfferwallAds.Instance.SendRetention(MonoSingleton<StringDatas>.Instance.GIRL_ITEM_NAME[this.mTabNo - 1][itemType]);
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE);
+		int lookCharm = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE);
 		// Charm bonus per slot: hair +30, clothes +50, accessory +20.
 		switch (itemType)
 		{
 		case 0:
-			prefsInt += 30;
+			lookCharm += 30;
 			break;
 		case 1:
-			prefsInt += 50;
+			lookCharm += 50;
 			break;
 		case 2:
-			prefsInt += 20;
+			lookCharm += 20;
 			break;
 		}
-		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE, prefsInt);
+		MonoSingleton<PlayerPrefsManager>.Instance.setPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.LOOK_CHARM_SCORE, lookCharm);
 		this.checkCharmHeart();
 		this.twitterWindow.SetActive(true);
 		this.twitterWindow.GetComponent<TwitterToItemBuy>().showChr = TwitterToItemBuy.EShowChr.Saebom;
-		this.equipItem(itemType, num);
+		this.equipItem(itemType, itemNo);
 	}
 	private void equipTaroItem(int itemNo)
 	{
@@ -815,82 +815,82 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 	private void saebomLookChange()
 	{
 		// Builds the girl's look from the three worn-slot values. Each known item number sets the
-		// hair index (num), clothes index (num2) or accessory index (num3). Unknown values,
+		// hair, clothes (fashion) or accessory index. Unknown values,
 		// including 0 for a stripped slot, leave the index at -1.
-		int num = -1;
+		int hair = -1;
 		string uClothes = null;
 		string uAccessary = null;
-		int num2 = -1;
-		int num3 = -1;
+		int fashion = -1;
+		int accessory = -1;
 		for (int i = 0; i < 3; i++)
 		{
 			string key = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}", MonoSingleton<PlayerPrefsManager>.Instance.GIRL_ITEM_ON, i).ToString();
-			int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(key);
-			switch (prefsInt)
+			int onItemNo = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(key);
+			switch (onItemNo)
 			{
 			case 1:
-				num = 0;
+				hair = 0;
 				break;
 			case 4:
-				num = 1;
+				hair = 1;
 				break;
 			case 7:
-				num = 2;
+				hair = 2;
 				break;
 			// Item numbers 21, 22 and 23 continue the three-per-tab numbering that the other cases
 			// use (1 to 9).
 			case 21:
-				num = 3;
+				hair = 3;
 				break;
 			// Clothes indices start at 1, while hair and accessory start at 0. The GIRL_CLOTHES
-			// lookup below uses num2 as it stands.
+			// lookup below uses fashion as it stands.
 			case 2:
-				num2 = 1;
+				fashion = 1;
 				break;
 			case 5:
-				num2 = 2;
+				fashion = 2;
 				break;
 			case 8:
-				num2 = 3;
+				fashion = 3;
 				break;
 			case 22:
-				num2 = 4;
+				fashion = 4;
 				break;
 			case 3:
-				num3 = 0;
+				accessory = 0;
 				break;
 			case 6:
-				num3 = 1;
+				accessory = 1;
 				break;
 			case 9:
-				num3 = 2;
+				accessory = 2;
 				break;
 			case 23:
-				num3 = 3;
+				accessory = 3;
 				break;
 			}
 		}
 		// The clothes and accessory names stay null when nothing recognised is worn. Hair is
 		// passed as -1 in that case.
-		if (num2 >= 0)
+		if (fashion >= 0)
 		{
-			uClothes = MonoSingleton<ImgDatas>.Instance.GIRL_CLOTHES[num2];
+			uClothes = MonoSingleton<ImgDatas>.Instance.GIRL_CLOTHES[fashion];
 		}
-		if (num3 >= 0)
+		if (accessory >= 0)
 		{
-			uAccessary = MonoSingleton<ImgDatas>.Instance.GIRL_ACCESSORY[num3];
+			uAccessary = MonoSingleton<ImgDatas>.Instance.GIRL_ACCESSORY[accessory];
 		}
-		this.saebom.characterSetting(null, num, uClothes, uAccessary);
+		this.saebom.characterSetting(null, hair, uClothes, uAccessary);
 	}
 	private void taroLookChange()
 	{
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM_ON);
+		int taroItemOn = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM_ON);
 		string uClothes = null;
 		// TARO_ITEM_ON is 1-based, with 0 meaning nothing worn, so index 0 of TARO_CLOTHES belongs
 		// to item 1.
-		if (prefsInt > 0)
+		if (taroItemOn > 0)
 		{
-			uClothes = MonoSingleton<ImgDatas>.Instance.TARO_CLOTHES[prefsInt - 1];
+			uClothes = MonoSingleton<ImgDatas>.Instance.TARO_CLOTHES[taroItemOn - 1];
 		}
 		this.taro.characterSetting(null, uClothes);
 	}
@@ -905,7 +905,7 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		}
 		return null;
 	}
-	private void PacKagePopupTodayOpen(bool _isToday = false, int _episodeNum = -1)
+	private void PackagePopupTodayOpen(bool _isToday = false, int _episodeNum = -1)
 	{
 		if (MonoSingleton<PlayerPrefsManager>.Instance.getPrefsBoolean(MonoSingleton<PlayerPrefsManager>.Instance.SPECIAL_PACKAGE_KEY))
 		{
