@@ -244,14 +244,14 @@ public class DateStory_Event : EventManagerSingleTone<DateStory_Event> {
         }
 
 		else if( "twitter".Equals(gui.name)) {
-            string tt = string.Empty;
+            string lang = string.Empty;
             // KR shares the "jp" share image; any other language leaves the suffix empty.
             if("KR".Equals(Localization.language) || "JP".Equals(Localization.language)) {
-                tt = "jp";
+                lang = "jp";
             } else if("TW".Equals(Localization.language)) {
-                tt = "tw";
+                lang = "tw";
             } else if("CH".Equals(Localization.language)) {
-                tt = "ch";
+                lang = "ch";
             }
 
             string imageName = string.Empty;
@@ -259,11 +259,11 @@ public class DateStory_Event : EventManagerSingleTone<DateStory_Event> {
             // Only these three illustrations map to a share image; any other leaves imageName
             // empty.
             if("date_illust_00".Equals(illustName)) {
-                imageName = string.Format("share_01_{0}", tt);
+                imageName = string.Format("share_01_{0}", lang);
             } else if("date_illust_01".Equals(illustName)) {
-                imageName = string.Format("share_02_{0}", tt);
+                imageName = string.Format("share_02_{0}", lang);
             } else if("date_illust_02".Equals(illustName)) {
-                imageName = string.Format("share_03_{0}", tt);
+                imageName = string.Format("share_03_{0}", lang);
             }
             
             Texture2D twitterImage = MonoSingleton<Main>.Instance.findShareImg(imageName).texture;

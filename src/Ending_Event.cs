@@ -953,12 +953,12 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 
 	private void taroLookChange(string faceName)
 	{
-		int prefsInt = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM_ON);
+		int taroItemOn = MonoSingleton<PlayerPrefsManager>.Instance.getPrefsInt(MonoSingleton<PlayerPrefsManager>.Instance.TARO_ITEM_ON);
 		string dressName = null;
 		// 0 means no clothes, so the id is 1-based: 1 maps to TARO_CLOTHES[0].
-		if (prefsInt > 0)
+		if (taroItemOn > 0)
 		{
-			dressName = MonoSingleton<ImgDatas>.Instance.TARO_CLOTHES[prefsInt - 1];
+			dressName = MonoSingleton<ImgDatas>.Instance.TARO_CLOTHES[taroItemOn - 1];
 		}
 		gObjTaro.transform.Find("Taro").GetComponent<Taro>().characterSetting(faceName, dressName);
 	}

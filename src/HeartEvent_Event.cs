@@ -262,19 +262,19 @@ public class HeartEvent_Event : EventManager
 		}
 		else 
 		{			
-			int num = 0;
+			int eventNo = 0;
 			
 			if ("facebook".Equals(callerStr)) {
-				num = 1;
+				eventNo = 1;
 			}
 			else if ("youtube".Equals(callerStr)) {
-				num = 2;
+				eventNo = 2;
 			}
 			else if ("instagram".Equals(callerStr)) {
-				num = 3;
+				eventNo = 3;
 			}
 			
-			string eventKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}",MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT,num).ToString();
+			string eventKey = MonoSingleton<Strings>.Instance.sbBuilder().AppendFormat("{0}_{1}",MonoSingleton<PlayerPrefsManager>.Instance.GOLD_EVENT,eventNo).ToString();
 			MonoSingleton<PlayerPrefsManager>.Instance.setPrefsBoolean(eventKey,true);	
 			viewEventBtnUI();
 			
