@@ -191,7 +191,7 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			// calls playNext once the screen is black.
 			if (mFadeInOut)
 			{
-				playBlackBg(2);
+				playBlackBg((int)PLAY_BLACK_BG.SCENE);
 			}
 			else
 			{
@@ -313,10 +313,10 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		mBgAni = true;
 		switch (type)
 		{
-		case 1:
+		case (int)PLAY_BLACK_BG.BACKGROUND:
 			mBackGroundChange = true;
 			break;
-		case 2:
+		case (int)PLAY_BLACK_BG.SCENE:
 			mFadeInOut = true;
 			break;
 		}
@@ -390,13 +390,13 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 					int itemBackground = MonoSingleton<Strings>.Instance.SYMBOL_IMG_BACKGROUND[itemNo - 1];
 					switch (itemBackground)
 					{
-					case 1:
+					case (int)ITEM_SYMBOL.EMBLEM:
 						spriteName = "story_item_0_1";
 						break;
-					case 2:
+					case (int)ITEM_SYMBOL.CLIP:
 						spriteName = "story_item_0_2";
 						break;
-					case 3:
+					case (int)ITEM_SYMBOL.PIN:
 						spriteName = "story_item_0_3";
 						break;
 					case 0:
@@ -436,7 +436,7 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 					.text = string.Empty;
 				gObjTalkBox.transform.Find("talk").GetComponent<UILabel>().text = string.Empty;
 				defaultCharacterOff();
-				playBlackBg(1);
+				playBlackBg((int)PLAY_BLACK_BG.BACKGROUND);
 				return;
 			}
 		}
@@ -889,15 +889,15 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			case 7:
 				if (onItemNo == 1)
 				{
-					hair = 0;
+					hair = (int)GIRL_HAIR.HAIR_1;
 				}
 				else if (onItemNo == 4)
 				{
-					hair = 1;
+					hair = (int)GIRL_HAIR.HAIR_2;
 				}
 				else if (onItemNo == 7)
 				{
-					hair = 2;
+					hair = (int)GIRL_HAIR.HAIR_3;
 				}
 				continue;
 			case 2:
@@ -905,15 +905,15 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			case 8:
 				if (onItemNo == 2)
 				{
-					fashion = 1;
+					fashion = (int)GIRL_FASHION.FASHION_1;
 				}
 				else if (onItemNo == 5)
 				{
-					fashion = 2;
+					fashion = (int)GIRL_FASHION.FASHION_2;
 				}
 				else if (onItemNo == 8)
 				{
-					fashion = 3;
+					fashion = (int)GIRL_FASHION.FASHION_3;
 				}
 				continue;
 			case 3:
@@ -921,29 +921,29 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			case 9:
 				if (onItemNo == 3)
 				{
-					accessory = 0;
+					accessory = (int)GIRL_ACCESSORY.ACCESSORY_1;
 				}
 				else if (onItemNo == 6)
 				{
-					accessory = 1;
+					accessory = (int)GIRL_ACCESSORY.ACCESSORY_2;
 				}
 				else if (onItemNo == 9)
 				{
-					accessory = 2;
+					accessory = (int)GIRL_ACCESSORY.ACCESSORY_3;
 				}
 				continue;
 			}
 			if (onItemNo.Equals(21))
 			{
-				hair = 3;
+				hair = (int)GIRL_HAIR.HAIR_4;
 			}
 			else if (onItemNo.Equals(22))
 			{
-				fashion = 4;
+				fashion = (int)GIRL_FASHION.FASHION_4;
 			}
 			else if (onItemNo.Equals(23))
 			{
-				accessory = 3;
+				accessory = (int)GIRL_ACCESSORY.ACCESSORY_4;
 			}
 		}
 		dressName = ((fashion < 0) ? null : MonoSingleton<ImgDatas>.Instance.GIRL_CLOTHES[fashion]);
@@ -967,15 +967,15 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 	{
 		if (Localization.Get("TEARIM").Equals(characterName))
 		{
-			return gObjMens[0];
+			return gObjMens[(int)DATE_MEN_THUMB.TAERIM];
 		}
 		if (Localization.Get("YEONGJO").Equals(characterName))
 		{
-			return gObjMens[1];
+			return gObjMens[(int)DATE_MEN_THUMB.YEONGJO];
 		}
 		if (Localization.Get("UHA").Equals(characterName))
 		{
-			return gObjMens[2];
+			return gObjMens[(int)DATE_MEN_THUMB.UHA];
 		}
 		if (Localization.Get("JAEMIN").Equals(characterName) || Localization.Get("JAEHA").Equals(characterName))
 		{
@@ -995,13 +995,13 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			{
 				switch (story_data.chrPos)
 				{
-				case 0:
+				case (int)CHARACTER_POSITION.LEFT:
 					result = mVecLeft;
 					break;
-				case 1:
+				case (int)CHARACTER_POSITION.CENTER:
 					result = mVecCenter;
 					break;
-				case 2:
+				case (int)CHARACTER_POSITION.RIGHT:
 					result = mVecRight;
 					break;
 				}
@@ -1010,13 +1010,13 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			{
 				switch (story_data.chrPos)
 				{
-				case 0:
+				case (int)CHARACTER_POSITION.LEFT:
 					result = mOtherGirlVecLeft;
 					break;
-				case 1:
+				case (int)CHARACTER_POSITION.CENTER:
 					result = mOtherGirlVecCenter;
 					break;
-				case 2:
+				case (int)CHARACTER_POSITION.RIGHT:
 					result = mOtherGirlVecRight;
 					break;
 				}
@@ -1025,13 +1025,13 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 			{
 				switch (story_data.chrPos)
 				{
-				case 0:
+				case (int)CHARACTER_POSITION.LEFT:
 					result = mOtherVecLeft;
 					break;
-				case 1:
+				case (int)CHARACTER_POSITION.CENTER:
 					result = mOtherVecCenter;
 					break;
-				case 2:
+				case (int)CHARACTER_POSITION.RIGHT:
 					result = mOtherVecRight;
 					break;
 				}

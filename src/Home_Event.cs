@@ -829,44 +829,44 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			switch (onItemNo)
 			{
 			case 1:
-				hair = 0;
+				hair = (int)GIRL_HAIR.HAIR_1;
 				break;
 			case 4:
-				hair = 1;
+				hair = (int)GIRL_HAIR.HAIR_2;
 				break;
 			case 7:
-				hair = 2;
+				hair = (int)GIRL_HAIR.HAIR_3;
 				break;
 			// Item numbers 21, 22 and 23 continue the three-per-tab numbering that the other cases
 			// use (1 to 9).
 			case 21:
-				hair = 3;
+				hair = (int)GIRL_HAIR.HAIR_4;
 				break;
 			// Clothes indices start at 1, while hair and accessory start at 0. The GIRL_CLOTHES
 			// lookup below uses fashion as it stands.
 			case 2:
-				fashion = 1;
+				fashion = (int)GIRL_FASHION.FASHION_1;
 				break;
 			case 5:
-				fashion = 2;
+				fashion = (int)GIRL_FASHION.FASHION_2;
 				break;
 			case 8:
-				fashion = 3;
+				fashion = (int)GIRL_FASHION.FASHION_3;
 				break;
 			case 22:
-				fashion = 4;
+				fashion = (int)GIRL_FASHION.FASHION_4;
 				break;
 			case 3:
-				accessory = 0;
+				accessory = (int)GIRL_ACCESSORY.ACCESSORY_1;
 				break;
 			case 6:
-				accessory = 1;
+				accessory = (int)GIRL_ACCESSORY.ACCESSORY_2;
 				break;
 			case 9:
-				accessory = 2;
+				accessory = (int)GIRL_ACCESSORY.ACCESSORY_3;
 				break;
 			case 23:
-				accessory = 3;
+				accessory = (int)GIRL_ACCESSORY.ACCESSORY_4;
 				break;
 			}
 		}
