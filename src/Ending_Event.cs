@@ -723,7 +723,7 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 	private IEnumerator CharacterMove(GameObject charObj, Vector3 moveVec)
 	{
 		Main.mBtnClickOff = true;
-		float fff = 0f;
+		float time = 0f;
 		GameObject tempObj = charObj;
 		// The Taro root holds a child also named "Taro" that carries the position; setCharacter
 		// uses the same convention.
@@ -734,17 +734,17 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		Vector3 nowVec = tempObj.transform.localPosition;
 		while (true)
 		{
-			fff += Time.deltaTime * 5f;
-			// Stops when both x and y reach the target, from either side. fff passes 1 after about
+			time += Time.deltaTime * 5f;
+			// Stops when both x and y reach the target, from either side. time passes 1 after about
 			// 0.2 s, and Lerp clamps there, so the loop then ends on the next frame.
 			if (Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x) && Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
 			{
 				break;
 			}
-			tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, fff);
+			tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, time);
 			yield return new WaitForEndOfFrame();
 		}
-		fff = 0f;
+		time = 0f;
 		Main.mBtnClickOff = false;
 	}
 

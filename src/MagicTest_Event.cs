@@ -626,7 +626,7 @@ public class MagicTest_Event : EventManager
     private IEnumerator CharacterMove(GameObject charObj,Vector3 moveVec)
     {
         Main.mBtnClickOff = true;
-        float f = 0f;
+        float time = 0f;
         GameObject tempObj = charObj;
         if("Taro".Equals(charObj.name))
         {
@@ -635,15 +635,15 @@ public class MagicTest_Event : EventManager
         Vector3 nowVec = tempObj.transform.localPosition;
         while (true)
         {
-            f += Time.deltaTime * 5f;
-            // Stops once both x and y reach the target, from either side; Lerp clamps f at 1.
+            time += Time.deltaTime * 5f;
+            // Stops once both x and y reach the target, from either side; Lerp clamps time at 1.
             if (Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x) && Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
             {
-                f = 0f;
+                time = 0f;
                 Main.mBtnClickOff = false;
                 break;
             }
-            tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, f);
+            tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, time);
             yield return new WaitForEndOfFrame();
         }
     }

@@ -595,7 +595,7 @@ public class Prologue_Event : EventManagerSingleTone<Prologue_Event>
 	{
 		Main.mBtnClickOff = true;
 		
-		float fff = 0;
+		float time = 0;
 		
 		GameObject tempObj = charObj;
 		
@@ -611,19 +611,19 @@ public class Prologue_Event : EventManagerSingleTone<Prologue_Event>
 		{
 			// Lerp factor grows 5 per second, so a move takes about 0.2 s. It ends when both x and
 			// y reach the target, from either side.
-			fff += Time.deltaTime * 5;
+			time += Time.deltaTime * 5;
 			
 			if(Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x) && 
 			   Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
 			{
-				fff = 0;
+				time = 0;
 				
 				Main.mBtnClickOff = false;
 				
 				yield break;
 			}
 			
-			tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, fff);
+			tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, time);
 			
 			yield return new WaitForEndOfFrame();
 		}

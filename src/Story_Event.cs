@@ -1049,7 +1049,7 @@ public class Story_Event : EventManagerSingleTone<Story_Event>
     {
         Main.mBtnClickOff = true;
 
-        float fff = 0f;
+        float time = 0f;
 
         GameObject tempObj = charObj;
         // Taro's root is a container, so the child "Taro" is the one moved.
@@ -1062,19 +1062,19 @@ public class Story_Event : EventManagerSingleTone<Story_Event>
 
         while (true)
         {
-            fff += Time.deltaTime * 5f;
+            time += Time.deltaTime * 5f;
             // It stops once x and y have reached the target, from either side; Lerp clamps t at 1.
             if (Mathf.Approximately(tempObj.transform.localPosition.x, moveVec.x))
             {
                 if (Mathf.Approximately(tempObj.transform.localPosition.y, moveVec.y))
                 {
-                    fff = 0f;
+                    time = 0f;
                     Main.mBtnClickOff = false;
                     yield break;
                 }
             }
 
-            tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, fff);
+            tempObj.transform.localPosition = Vector3.Lerp(nowVec, moveVec, time);
 
             yield return new WaitForEndOfFrame();
         }
