@@ -446,8 +446,8 @@ public class Ending_Event : EventManagerSingleTone<Ending_Event>
 		{
 			int prefsItemId = 21;
 			int itemsLeft = 3;
-			int i;
-			for (i = 0; i < 3 && MonoSingleton<Main>.Instance.EquipItemCotains(i, prefsItemId); i++)
+			for (int i = 0; i < 3 && MonoSingleton<Main>.Instance.EquipItemCotains(i, prefsItemId); i++)
+
 			{
 				prefsItemId++;
 				itemsLeft--;

@@ -447,8 +447,7 @@ public class Story_Event : EventManagerSingleTone<Story_Event>
     /// </summary>
     void changemPrologueAni()
     {
-        int i;
-        for (i = 0; i < gObjPrologueAnis.Length; i++)
+        for (int i = 0; i < gObjPrologueAnis.Length; i++)
         {
             gObjPrologueAnis[i].SetActive(false);
         }
@@ -1672,8 +1671,7 @@ public class Story_Event : EventManagerSingleTone<Story_Event>
                 // the black screen.
                 if (mStory_data.tag_type == 12)
                 {
-                    int i;
-                    for (i = 0; i < gObjPrologueAnis.Length; i++)
+                    for (int i = 0; i < gObjPrologueAnis.Length; i++)
                     {
                         gObjPrologueAnis[i].SetActive(false);
                     }
