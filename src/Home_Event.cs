@@ -482,8 +482,8 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 		}
 		if ("date_x".Equals(gui.name))
 		{
-			string line_str2 = Localization.Get("REALLY_GIVE_UP_ASK", true);
-			tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", line_str2, new Popup.CALLBACK(this.dateXCallBack), null, true);
+			string line_str = Localization.Get("REALLY_GIVE_UP_ASK", true);
+			tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", line_str, new Popup.CALLBACK(this.dateXCallBack), null, true);
 			return;
 		}
 		if ("package".Equals(gui.name))
@@ -723,8 +723,8 @@ public class Home_Event : EventManagerSingleTone<Home_Event>
 			}
 			else
 			{
-				string line_str2 = "[1a2e45]ハートが足りない\nミュー！[-]";
-				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", line_str2, null, null, false);
+				string line_str = "[1a2e45]ハートが足りない\nミュー！[-]";
+				tallaDexSingleTone<Popup>.Instance.OpenPopUP("notice", line_str, null, null, false);
 			}
 			return;
 		}
